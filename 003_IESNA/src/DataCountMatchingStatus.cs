@@ -1,0 +1,9 @@
+namespace IESNA;
+
+public enum DataCountMatchingStatus
+{
+    InPreparation,
+    Matching,
+    Unmatching,
+    None
+}

@@ -1,0 +1,121 @@
+namespace IESNA.Editions;
+public static class LM632019
+{
+    public static readonly string[] ReservedKeywords = { "TEST", "TESTLAB", "ISSUEDATE", "MANUFAC", "LUMCAT", "LUMINAIRE", "LAMPCAT", "LAMP", "TESTDATE", "NEARFIELD", "BALLAST", "BALLASTCAT", "MAINTCAT", "DISTRIBUTION", "FLASHAREA", "COLORCONSTANT", "LAMPPOSITION", "FILEGENINFO", "SEARCH", "MORE", "OTHER" };
+    public static readonly TiltStatus[] TiltStatus = { IESNA.TiltStatus.NONE, IESNA.TiltStatus.INCLUDE };
+
+    public static string SaveKeyword(string value)
+    {
+        return value + Environment.NewLine;
+    }
+    public static string SaveTilt(Tilt tilt)
+    {
+        var buff = "";
+        buff += tilt.LampToLuminaireGeometry.ToString() + Environment.NewLine;
+        buff += tilt.NumberOfTiltAngles.ToString() + Environment.NewLine;
+        for (int i = 0; i < tilt.NumberOfTiltAngles; i++)
+        {
+            buff += tilt.GetAngle(i).ToString();
+            if (tilt.NumberOfTiltAngles - 1 != i)
+            {
+                buff += " ";
+            }
+        }
+        buff += Environment.NewLine;
+        for (int i = 0; i < tilt.NumberOfTiltAngles; i++)
+        {
+            buff += tilt.GetFactor(i).ToString();
+            if (tilt.NumberOfTiltAngles - 1 != i)
+            {
+                buff += " ";
+            }
+        }
+        buff += Environment.NewLine;
+        return buff;
+    }
+
+    public static string SaveDataHeader(DataHeader dataHeader)
+    {
+        // 11 12 13 14 15 2 1 0.0 0.0 0.0 1.00 0 0 0.00
+        var buff = "";
+        buff += dataHeader.NumberOfLamps.ToString() + " ";
+        buff += dataHeader.LumensPerLamp.ToString() + " ";
+        buff += dataHeader.Multiplier.ToString() + " ";
+        buff += dataHeader.NumberOfVerticalAngles.ToString() + " ";
+        buff += dataHeader.NumberOfHorizontalAngles.ToString() + " ";
+        switch (dataHeader.PhotometricType)
+        {
+            case PhotometricType.C:
+                buff += 1.ToString() + " ";
+                break;
+            case PhotometricType.B:
+                buff += 2.ToString() + " ";
+                break;
+            case PhotometricType.A:
+                buff += 3.ToString() + " ";
+                break;
+        }
+        switch (dataHeader.UnitType)
+        {
+            case UnitType.FEET:
+                buff += 1.ToString() + " ";
+                break;
+            case UnitType.METER:
+                buff += 2.ToString() + " ";
+                break;
+        }
+        buff += dataHeader.Width.ToString() + " ";
+        buff += dataHeader.Length.ToString() + " ";
+        buff += dataHeader.Height.ToString() + " ";
+        buff += dataHeader.BallastFactor.ToString() + " ";
+        buff += dataHeader.FileGenerationInfo.ToString() + " ";
+        buff += dataHeader.BallastLampPhotometricFactor.ToString() + " ";
+        buff += dataHeader.InputWatts.ToString() + Environment.NewLine;
+        return buff;
+    }
+
+    public static string SaveCandelaData(CandelaData candelaData)
+    {
+        var buff = "";
+        for (int i = 0; i < candelaData.NumberOfVerticalAngles; i++)
+        {
+            buff += candelaData.GetVerticalAngle(i).ToString();
+            if (candelaData.NumberOfVerticalAngles - 1 != i)
+            {
+                buff += " ";
+            }
+            else
+            {
+                buff += Environment.NewLine;
+            }
+        }
+        for (int i = 0; i < candelaData.NumberOfHorizontalAngles; i++)
+        {
+            buff += candelaData.GetHorizontalAngle(i).ToString();
+            if (candelaData.NumberOfHorizontalAngles - 1 != i)
+            {
+                buff += " ";
+            }
+            else
+            {
+                buff += Environment.NewLine;
+            }
+        }
+        for (int i = 0; i < candelaData.NumberOfHorizontalAngles; i++)
+        {
+            for (int j = 0; j < candelaData.NumberOfVerticalAngles; j++)
+            {
+                buff += candelaData[i, j].ToString();
+                if (candelaData.NumberOfVerticalAngles - 1 == j)
+                {
+                    buff += Environment.NewLine;
+                }
+                else
+                {
+                    buff += " ";
+                }
+            }
+        }
+        return buff;
+    }
+}

@@ -1,0 +1,8 @@
+namespace IESNA;
+
+public enum PhotometricType
+{
+    C,
+    B,
+    A
+}

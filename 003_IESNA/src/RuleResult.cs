@@ -1,0 +1,7 @@
+namespace IESNA;
+
+public enum RuleResult
+{
+    OK,
+    NG
+}

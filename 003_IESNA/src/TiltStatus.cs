@@ -1,0 +1,8 @@
+namespace IESNA;
+
+public enum TiltStatus
+{
+    NONE,
+    INCLUDE,
+    FILE
+}
