@@ -149,6 +149,9 @@ namespace IESNA
                     case Edition.LM631991:
                         str = $"{str}{Editions.LM631991.SaveKeyword(line)}";
                         break;
+                    case Edition.LM631986:
+                        str = $"{str}{Editions.LM631986.SaveKeyword(line)}";
+                        break;
                 }
             }
 

@@ -30,7 +30,7 @@ namespace IESNA
 
     public class LM63 : Helper.BindableBase, ILM63
     {
-        private readonly static string[] separator = { "\r\n" };
+        private readonly static string[] separator = { "\r\n", "\n" };
         
         public const string Delimiter = " ";
 
@@ -185,22 +185,18 @@ namespace IESNA
                 }
                 else if (CandelaData.MaxHorizontalAngle == 90)
                 {
-                    if ((int)(horizontalAngle / 90) % 2 == 0)
+                    if ((int)Math.Floor((horizontalAngle + modH) / 90) % 2 == 0)
                     {
                         modH = Mod(horizontalAngle + modH, 90);
                     }
                     else
                     {
-                        modH = Mod(horizontalAngle + 90 + modH, 90);
+                        modH = 90 - Mod(horizontalAngle + modH, 90);
                     }
                 }
                 else if (CandelaData.MaxHorizontalAngle == 180)
                 {
-                    int quotient = (int)(horizontalAngle / 180);
-                    if (horizontalAngle < 0)
-                    {
-                        quotient++;
-                    }
+                    int quotient = (int)Math.Floor((horizontalAngle + modH) / 180);
 
                     if (quotient % 2 == 0)
                     {

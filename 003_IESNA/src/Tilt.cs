@@ -116,7 +116,7 @@ namespace IESNA
         public void Open(string tiltFilePath)
         {
             var text = File.ReadAllText(tiltFilePath);
-            string[] delimiterStrings = { " ", "\r\n" };
+            string[] delimiterStrings = { " ", "\r\n", "\n" };
             var lines = new List<string>(text.Split(delimiterStrings, StringSplitOptions.RemoveEmptyEntries));
 
             OpenInclude(lines);
@@ -169,11 +169,11 @@ namespace IESNA
 
                 FilePath = words[1];
 
-                Environment.CurrentDirectory = Path.GetDirectoryName(iesFilePath) ?? throw new LogicException();
+                Environment.CurrentDirectory = Path.GetDirectoryName(Path.GetFullPath(iesFilePath)) ?? throw new LogicException();
                 string filename = Path.GetFullPath(words[1]);
                 if (!File.Exists(filename)) throw new Exception();
                 var text = File.ReadAllText(filename);
-                string[] delimiterStrings = { " ", "\r\n" };
+                string[] delimiterStrings = { " ", "\r\n", "\n" };
                 List<string> lines2 = new List<string>(text.Split(delimiterStrings, StringSplitOptions.RemoveEmptyEntries));
 
                 OpenInclude(lines2);

@@ -380,6 +380,14 @@ namespace WelsaDex
         }
 
         /// <summary>
+        /// 行列と列ベクトルの積（n x 1 の行列）を計算する．
+        /// </summary>
+        public static ComplexMatrix operator *(ComplexMatrix left, ComplexColumnVector right)
+        {
+            return left * (ComplexMatrix)right;
+        }
+
+        /// <summary>
         /// 行列の積を計算する．
         /// </summary>
         public static ComplexMatrix operator *(ComplexMatrix left, ComplexMatrix right)

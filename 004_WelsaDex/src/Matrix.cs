@@ -346,6 +346,14 @@ public class Matrix : IEquatable<Matrix>, IFormattable
     }
 
     /// <summary>
+    /// 行列と列ベクトルの積（n x 1 の行列）
+    /// </summary>
+    public static Matrix operator *(Matrix left, ColumnVector right)
+    {
+        return left * (Matrix)right;
+    }
+
+    /// <summary>
     /// 行列乗法
     /// </summary>
     /// <param name="left">行列A</param>

@@ -89,7 +89,7 @@ namespace IESNA.Editions
 
             lines.Add("");
             LM63.AppendText(LineLength - Environment.NewLine.Length, lines, "", dataHeader.BallastFactor.ToString());
-            LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.FutureUse.ToString());
+            LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.FileGenerationInfo.ToString());
             LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.InputWatts.ToString());
 
             string result = "";

@@ -79,7 +79,7 @@ public static class LM631995
         LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.Height.ToString());
         result.Add("");
         LM63.AppendText(LineLength - Environment.NewLine.Length, result, "", dataHeader.BallastFactor.ToString());
-        LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.FutureUse.ToString());
+        LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.FileGenerationInfo.ToString());
         LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.InputWatts.ToString());
         var buff = "";
         for (int i = 0; i < result.Count; i++)

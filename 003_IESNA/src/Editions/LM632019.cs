@@ -36,7 +36,7 @@ public static class LM632019
 
     public static string SaveDataHeader(DataHeader dataHeader)
     {
-        // 11 12 13 14 15 2 1 0.0 0.0 0.0 1.00 0 0 0.00
+        // 11 12 13 14 15 2 1 0.0 0.0 0.0 1.00 0 0.00
         var buff = "";
         buff += dataHeader.NumberOfLamps.ToString() + " ";
         buff += dataHeader.LumensPerLamp.ToString() + " ";
@@ -69,7 +69,6 @@ public static class LM632019
         buff += dataHeader.Height.ToString() + " ";
         buff += dataHeader.BallastFactor.ToString() + " ";
         buff += dataHeader.FileGenerationInfo.ToString() + " ";
-        buff += dataHeader.BallastLampPhotometricFactor.ToString() + " ";
         buff += dataHeader.InputWatts.ToString() + Environment.NewLine;
         return buff;
     }

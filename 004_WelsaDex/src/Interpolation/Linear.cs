@@ -34,8 +34,8 @@ public class Linear : IInterpolation
     public static Linear Prod(IInterpolation left, IInterpolation right, double min, double max, int division)
     {
         double gap = (max - min) / division;
-        Data2D[] datas = new Data2D[division];
-        for (int i = 0; i < division; i++)
+        Data2D[] datas = new Data2D[division + 1];
+        for (int i = 0; i <= division; i++)
         {
             double x = gap * i + min;
             datas[i] = new Data2D(x, left.Value(x) * right.Value(x));

@@ -148,7 +148,7 @@ namespace WelsaDex.NonlinearEqu
 				res[0] = new Complex(-b / allTerm, Math.Sqrt(-root) / allTerm);
 				res[1] = new Complex(-b / allTerm, -Math.Sqrt(-root) / allTerm);
 			} else {
-				var x_p = (-b + Math.Sqrt(root)) / allTerm;
+				var x_p = (-b - Math.CopySign(Math.Sqrt(root), b)) / allTerm;
 				var x_m = c / a / x_p;
 				res[0] = new Complex(x_p, 0);
 				res[1] = new Complex(x_m, 0);

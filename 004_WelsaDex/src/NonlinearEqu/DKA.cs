@@ -44,7 +44,7 @@ namespace WelsaDex.NonlinearEqu
 		private  static Complex Prod(Complex[] coef, int widthout_number)
 		{
 			var number = widthout_number;
-			var Result = new Complex(1, 1);
+			var Result = new Complex(1, 0);
 			for (var i = 0; i < coef.Length; i++) {
 				if (number != i) {
 					Result *= (coef[number] - coef[i]);

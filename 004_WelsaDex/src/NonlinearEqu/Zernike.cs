@@ -243,9 +243,9 @@ namespace WelsaDex.NonlinearEqu {
             int n = (int)(Math.Sqrt(2 * (j + 1) - 1) + 0.5) - 1;
             int m;
             if (n % 2 == 0) {
-                m = (2 * (j + 1) + 1 - n * (n + 1)) / 4;
+                m = 2 * ((2 * (j + 1) + 1 - n * (n + 1)) / 4);
             } else {
-                m = (2 * (j + 2) + 1 - n * (n + 1)) / 4;
+                m = 2 * ((2 * (j + 2) + 1 - n * (n + 1)) / 4) - 1;
             }
 
             double result;

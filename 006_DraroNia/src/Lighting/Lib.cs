@@ -109,12 +109,12 @@ static public class Lib
         double degh = 0;
         switch (ies.DataHeader.PhotometricType)
         {
-            case PhotometricType.TypeC://TypeCの場合
+            case PhotometricType.C://TypeCの場合
                 degv = Math.Acos(uvec2[2]) * 180 / Math.PI;
                 degh = Math.Atan2(uvec2[0], uvec2[1]) * 180 / Math.PI;
                 break;
-            case PhotometricType.TypeA:
-            case PhotometricType.TypeB:
+            case PhotometricType.A:
+            case PhotometricType.B:
                 /*垂直角度は-180<γ0<180 だから-180<γ<180を適応し反射光もあわせる。
                  角度0<γ<180においては0<sin(γ)<1の範囲におさまるので -　です。
                  角度-180<γ<0においては-1<sin(γ)<0の範囲におさまるので+です。最後に180°+又は-を足す*/
@@ -263,7 +263,7 @@ static public class Lib
             {
                 if (i != j)
                 {
-                    Sumaray += Multi[i, j];
+                    Sumaray += Multi[j, i];
                 }
             }
             Multi[i, i] = 1 - Sumaray;
@@ -424,12 +424,8 @@ static public class Lib
                 {
                     for (int l = 0; l < m_y; l++)
                     {
-                        ColumnVector xj = (ColumnVector.Inner(grid1.Position, grid1.U) + hx1 * l) * ex +
-                            (ColumnVector.Inner(grid1.Position, grid1.V) + hy1 * k) * ey +
-                            ColumnVector.Inner(grid1.Position, grid1.W) * ez;
-                        ColumnVector xi = (ColumnVector.Inner(grid2.Position, grid2.U) + hx2 * j) * ex +
-                            (ColumnVector.Inner(grid2.Position, grid2.V) + hy2 * i) * ey +
-                            ColumnVector.Inner(grid2.Position, grid2.W) * ez;
+                        ColumnVector xj = grid1.Position + hx1 * l * grid1.U + hy1 * k * grid1.V;
+                        ColumnVector xi = grid2.Position + hx2 * j * grid2.U + hy2 * i * grid2.V;
                         ColumnVector distance = xi - xj;
                         ColumnVector Wki = distance / ColumnVector.Norm(distance);
                         double r1 = ColumnVector.Inner(Wki, grid1.W);

@@ -75,6 +75,9 @@ public class Skew
             }
             SkewReturn buf = Trace(t, q, d, n_m, seq[i].Lens);
             Result.Add(buf);
+            if (buf.cause != Cause.Collision) break;
+            t = buf.T!;
+            q = buf.Q!;
         }
     }
     public static SkewReturn Trace(
@@ -132,8 +135,8 @@ public class Skew
                 A = Math.Sqrt(1 - r / Math.Pow(lens.r, 2));
                 double fyz = lens.r * (1 - A) + lens.A * r + lens.B * Math.Pow(r, 2) + lens.C * Math.Pow(r, 3) + lens.D * Math.Pow(r, 4) + lens.E * Math.Pow(r, 5);
                 double dfyz = 1 / lens.r + A * (2 * lens.A + 4 * lens.B * r + 6 * lens.C * Math.Pow(r, 2) + 8 * lens.D * Math.Pow(r, 3) + 10 * lens.E * Math.Pow(r, 4));
-                B = -ty * dfyz;
-                C = -tz * dfyz;
+                B = -yj * dfyz;
+                C = -zj * dfyz;
                 double nrm = qx * A + qy * B + qz * C;
                 if (Math.Abs(nrm) < 1e-10)
                 {
@@ -146,9 +149,9 @@ public class Skew
                 double zj1 = zj + k1 * qz;
                 if (Math.Abs(xj1 - xj) < 1e-10)
                 {
-                    tx = xj1;
-                    ty = yj1;
-                    tz = zj1;
+                    result.T[0] = xj1;
+                    result.T[1] = yj1;
+                    result.T[2] = zj1;
                     break;
                 }
                 xj = xj1;

@@ -1,0 +1,6 @@
+namespace IESNA.Exceptions
+{
+    public class NotIESNAFileException : Exception
+    {
+    }
+}

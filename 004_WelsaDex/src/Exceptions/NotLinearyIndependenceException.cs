@@ -1,0 +1,5 @@
+namespace WelsaDex.Exceptions;
+
+public class NotLinearyIndependenceException : Exception
+{
+}

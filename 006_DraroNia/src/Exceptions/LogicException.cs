@@ -1,0 +1,5 @@
+namespace DraroNia.Exceptions;
+
+public class LogicException : Exception
+{
+}
