@@ -1,4 +1,8 @@
+using Aglaia.Interfaces;
+using Aglaia.Services;
+using Aglaia.UserControls;
 using Aglaia.Views;
+using Prism.Ioc;
 using Prism.Unity;
 using System.Windows;
 
@@ -11,4 +15,25 @@ public partial class App : PrismApplication
         return Container.Resolve<MainWindow>();
     }
 
+    protected override void RegisterTypes(IContainerRegistry containerRegistry)
+    {
+        containerRegistry.RegisterSingleton<IESNA.LM63>();
+        containerRegistry.Register<IOpenDialog, OpenDialog>();
+        containerRegistry.Register<ISaveDialog, SaveDialog>();
+        containerRegistry.Register<ISaveFileService, SaveFileService>();
+        containerRegistry.Register<IGraphPlot, GraphPlot>();
+
+        containerRegistry.RegisterForNavigation<EditionSection>();
+        containerRegistry.RegisterForNavigation<KeywordsSection>();
+        containerRegistry.RegisterForNavigation<TiltSection>();
+        containerRegistry.RegisterForNavigation<HeaderDataSection>();
+        containerRegistry.RegisterForNavigation<CandelaDataSection>();
+        containerRegistry.RegisterForNavigation<GraphSection>();
+        containerRegistry.RegisterForNavigation<IllumiDist>();
+        containerRegistry.RegisterForNavigation<LuminousIntensityDist>();
+
+        containerRegistry.RegisterDialog<Info>("Info");
+        containerRegistry.RegisterDialog<MessageDialog>("MessageDialog");
+        containerRegistry.RegisterDialog<AngleInputDialog>("AngleInputDialog");
+    }
 }

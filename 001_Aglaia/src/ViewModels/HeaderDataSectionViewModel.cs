@@ -31,7 +31,7 @@ namespace Aglaia.ViewModels
         }
         private void EditionSection_EditionChanged(Edition newEdition)
         {
-            FutureUse = newEdition == Edition.LM_63_19 ? FileGenerationTypeText : FutureUseText;
+            FutureUse = newEdition == Edition.LM632019 ? FileGenerationTypeText : FutureUseText;
         }
     }
 }

@@ -279,11 +279,11 @@ namespace Aglaia.ViewModels
         {
             switch (LM63.DataHeader.PhotometricType)
             {
-                case PhotometricType.TypeC:
+                case PhotometricType.C:
                     LuminousTypeC(angle, color);
                     break;
-                case PhotometricType.TypeA:
-                case PhotometricType.TypeB:
+                case PhotometricType.A:
+                case PhotometricType.B:
                     LuminousTypeAB(angle, color);
                     break;
             }

@@ -97,9 +97,9 @@ namespace Aglaia.ViewModels
             // For a described tilt, the tilt's FilePath is resolved as a URI against the save
             // file's directory, and an absolute FilePath replaces that directory; the local path
             // is passed to Save. Every other status passes null.
-            if (_lm63.Tilt.SelectedTiltStatus == TiltStatus.Describe)
+            if (_lm63.Tilt.SelectedTiltStatus == TiltStatus.FILE)
             {
-                Uri u1 = new(new Uri(System.IO.Path.GetDirectoryName(_saveDialog.FileName)), _lm63.Tilt.FilePath);
+                Uri u1 = new(new Uri(System.IO.Path.GetDirectoryName(_saveDialog.FileName) + System.IO.Path.DirectorySeparatorChar), _lm63.Tilt.FilePath);
                 _lm63.Save(_saveDialog.FileName, u1.LocalPath);
                 return;
             }

@@ -105,10 +105,10 @@ namespace Aglaia.ViewModels
             }
             catch (Exception ex)
             {
-                // The error text goes in as a query string, producing a parameter named "message".
+                // The error text goes in as a query string, producing a parameter named "Message".
                 _dialogService.ShowDialog(
                     "MessageDialog",
-                    new DialogParameters("message=" + ex.Message),
+                    new DialogParameters("Message=" + ex.Message),
                     null);
             }
         }
@@ -131,7 +131,7 @@ namespace Aglaia.ViewModels
 			{
 				_dialogService.ShowDialog(
 					"MessageDialog",
-					new DialogParameters("message=" + ex.Message),
+					new DialogParameters("Message=" + ex.Message),
 					null);
 			}
 		}
@@ -147,23 +147,23 @@ namespace Aglaia.ViewModels
         }
         private void SelectedTiltStatusChanged(TiltStatus newTiltStatus)
         {
-            // Nothing disables the table, geometry and path; IncludeLamp enables the table and
-            // geometry only; Describe and any other value enable all three.
+            // NONE disables the table, geometry and path; INCLUDE enables the table and
+            // geometry only; FILE and any other value enable all three.
             switch (newTiltStatus)
             {
-                case TiltStatus.Nothing:
+                case TiltStatus.NONE:
                     IsEnabled = false;
                     LampToLuminaireGeometryIsEnable = false;
                     FilePathIsEnabled = false;
                     break;
 
-                case TiltStatus.IncludeLamp:
+                case TiltStatus.INCLUDE:
                     IsEnabled = true;
                     LampToLuminaireGeometryIsEnable = true;
                     FilePathIsEnabled = false;
                     break;
 
-                case TiltStatus.Describe:
+                case TiltStatus.FILE:
                 default:
                     IsEnabled = true;
                     LampToLuminaireGeometryIsEnable = true;

@@ -69,9 +69,9 @@ public partial class CandelaDataSection : UserControl
         DataGridRowHeader dataGridRowHeader = (DataGridRowHeader)sender;
 
         int n = -1;
-        for (int i = 0; i < vm.LM63.CandelaData.NumberOfVerticalAngles; i++)
+        for (int i = 0; i < vm.LM63.CandelaData.NumberOfHorizontalAngles; i++)
         {
-            if (vm.LM63.CandelaData.GetVerticalAngle(i).ToString() == dataGridRowHeader.Content.ToString())
+            if (vm.LM63.CandelaData.GetHorizontalAngle(i).ToString() == dataGridRowHeader.Content.ToString())
             {
                 n = i;
                 break;

@@ -1,0 +1,7 @@
+namespace Aglaia.Services
+{
+    public interface ISaveFileService
+    {
+        void SaveFile(string path, string text);
+    }
+}

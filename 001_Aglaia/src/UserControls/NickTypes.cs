@@ -1,0 +1,11 @@
+namespace Aglaia.UserControls
+{
+    public enum NickTypes
+    {
+        PointOne,
+        PointFive,
+        One,
+        Five,
+        Ten
+    }
+}
