@@ -35,5 +35,6 @@ public partial class App : PrismApplication
         containerRegistry.RegisterDialog<Info>("Info");
         containerRegistry.RegisterDialog<MessageDialog>("MessageDialog");
         containerRegistry.RegisterDialog<AngleInputDialog>("AngleInputDialog");
+        containerRegistry.RegisterDialog<CalcIlluminanceDialog>("CalcIlluminanceDialog");
     }
 }
