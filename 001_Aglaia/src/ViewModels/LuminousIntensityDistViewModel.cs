@@ -166,9 +166,8 @@ namespace Aglaia.ViewModels
 
         public void OnNavigatedTo(NavigationContext navigationContext)
         {
-            // Draws with the fixed angles 0, 45 and 90, which match the constructor's defaults,
-            // while the check boxes and step are read from the current properties.
-            LuminousDraw(0, 45, 90);
+            // Draws with the current plane angles, check boxes and step.
+            LuminousDraw(AAPlane, BBPlane, CCPlane);
         }
         /// <summary>
         /// Order matters: without Clear the curves of earlier draws would stay on the plot, and
@@ -301,9 +300,9 @@ namespace Aglaia.ViewModels
                     maxCandela = Math.Max(LM63.CandelaData[i, j] * LM63.DataHeader.Multiplier, maxCandela);
                 }
             }
-            // A table of zeros would give zero-radius rings and an empty axis range, so 1 is used
-            // instead.
-            if (maxCandela == 0)
+            // An empty table or a table of zeros would give no or zero-radius rings and an empty
+            // axis range, so 1 is used instead.
+            if (maxCandela <= 0)
             {
                 maxCandela = 1;
             }

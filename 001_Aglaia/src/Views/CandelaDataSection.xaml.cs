@@ -118,7 +118,7 @@ public partial class CandelaDataSection : UserControl
                         {
                             break;
                         }
-                        var clipBoardRow = clipboardRows[r].Split(separatorTab, StringSplitOptions.RemoveEmptyEntries);
+                        var clipBoardRow = clipboardRows[r].Split(separatorTab, StringSplitOptions.None);
 
                         for (int c = 0; c < clipBoardRow.Length; c++)
                         {
