@@ -1,11 +1,12 @@
 using System.Data;
+using System.Globalization;
 using IESNA;
 using IESNA.Exceptions;
 using Xunit;
 
 namespace Tests;
 
-// Opening an IES file whose TILT names a separate file changes the process's current folder,
+// A test opens an IES file by bare name from the process's current folder, which it changes,
 // so these tests do not run alongside the other test classes.
 [CollectionDefinition(nameof(IESNATests), DisableParallelization = true)]
 public class IESNATestsCollection { }
@@ -98,6 +99,33 @@ public class IESNATests : IDisposable
         }
     }
 
+    // Dot decimals are read and written the same under a culture whose decimal separator is a comma.
+    [Fact]
+    public void OpenAndSaveUseDotDecimalsUnderACommaCulture()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            var lm63 = Open(DataFile);
+            Assert.Equal((0.1, 0.95, 36.5, 0.5), (lm63.DataHeader.Width, lm63.DataHeader.BallastFactor, lm63.DataHeader.InputWatts, lm63.Tilt.GetFactor(1)));
+            lm63.CandelaData.Candela[0][1] = 450.5;
+            foreach (var edition in lm63.EditionSection.Editions)
+            {
+                lm63.EditionSection.SelectedEdition = edition;
+                var path = Path.Combine(_dir, $"{edition}.ies");
+                lm63.Save(path, null!);
+
+                Assert.Contains("450.5", File.ReadAllText(path));
+                Assert.Equal(Describe(lm63), Describe(Open(path)));
+            }
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
     [Fact]
     public void CandelaAtAnglesMirrorsTheMissingQuadrants()
     {
@@ -113,6 +141,10 @@ public class IESNATests : IDisposable
         lm63.CandelaData.AddHorizontalAngle(180);
         lm63.CandelaData.Candela[3][2] = 330.0;
         Assert.Equal(2 * 330, lm63.Candela(0, -60, 0));
+
+        // Below the first listed vertical angle nothing was measured.
+        lm63.CandelaData.RemoveAtVerticalAngle(0);
+        Assert.Equal(0, lm63.Candela(0, 10, 0));
     }
 
     [Fact]

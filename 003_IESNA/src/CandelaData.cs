@@ -1,6 +1,7 @@
 using IESNA.Exceptions;
 using IESNA.Helper;
 using System.Data;
+using System.Globalization;
 
 namespace IESNA
 {
@@ -86,7 +87,7 @@ namespace IESNA
 
             for (var i = 0; i < numberOfVerticalAngles; i++)
             {
-                AddVerticalAngle(double.Parse(values[i]));
+                AddVerticalAngle(double.Parse(values[i], CultureInfo.InvariantCulture));
             }
             for (var i = 0; i < numberOfVerticalAngles; i++)
             {
@@ -94,7 +95,7 @@ namespace IESNA
             }
             for (var i = 0; i < numberOfHorizontalAngles; i++)
             {
-                AddHorizontalAngle(double.Parse(values[i]));
+                AddHorizontalAngle(double.Parse(values[i], CultureInfo.InvariantCulture));
             }
             for (var i = 0; i < numberOfHorizontalAngles; i++)
             {
@@ -104,7 +105,7 @@ namespace IESNA
             {
                 for (var j = 0; j < numberOfVerticalAngles; j++)
                 {
-                    _candela.Rows[i][j] = double.Parse(values[0]);
+                    _candela.Rows[i][j] = double.Parse(values[0], CultureInfo.InvariantCulture);
                     values.RemoveAt(0);
                 }
             }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using IESNA.Helper;
 
 namespace IESNA
@@ -149,8 +150,8 @@ namespace IESNA
             }
 
             NumberOfLamps = int.Parse(data[0]);
-            LumensPerLamp = double.Parse(data[1]);
-            Multiplier = double.Parse(data[2]);
+            LumensPerLamp = double.Parse(data[1], CultureInfo.InvariantCulture);
+            Multiplier = double.Parse(data[2], CultureInfo.InvariantCulture);
             NumberOfVerticalAngles = int.Parse(data[3]);
             NumberOfHorizontalAngles = int.Parse(data[4]);
             var photometricType = int.Parse(data[5]);
@@ -168,12 +169,12 @@ namespace IESNA
                 2 => UnitType.METER,
                 _ => throw new ArgumentException("bad unit type."),
             };
-            Width = double.Parse(data[7]);
-            Length = double.Parse(data[8]);
-            Height = double.Parse(data[9]);
-            BallastFactor = double.Parse(data[10]);
-            FileGenerationInfo = double.Parse(data[11]);
-            InputWatts = double.Parse(data[12]);
+            Width = double.Parse(data[7], CultureInfo.InvariantCulture);
+            Length = double.Parse(data[8], CultureInfo.InvariantCulture);
+            Height = double.Parse(data[9], CultureInfo.InvariantCulture);
+            BallastFactor = double.Parse(data[10], CultureInfo.InvariantCulture);
+            FileGenerationInfo = double.Parse(data[11], CultureInfo.InvariantCulture);
+            InputWatts = double.Parse(data[12], CultureInfo.InvariantCulture);
         }
 
         public string SaveDataHeader(Edition edition)

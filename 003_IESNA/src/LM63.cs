@@ -280,6 +280,11 @@ namespace IESNA
             }
 
 
+            if (i == -1 || j == -1)
+            {
+                // Outside the listed angles nothing was measured.
+                return 0;
+            }
 
             double tilt = 1;
             if (Tilt.SelectedTiltStatus != TiltStatus.NONE)

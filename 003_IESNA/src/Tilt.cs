@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using IESNA.Editions;
 using IESNA.Exceptions;
@@ -169,8 +170,8 @@ namespace IESNA
 
                 FilePath = words[1];
 
-                Environment.CurrentDirectory = Path.GetDirectoryName(Path.GetFullPath(iesFilePath)) ?? throw new LogicException();
-                string filename = Path.GetFullPath(words[1]);
+                var directory = Path.GetDirectoryName(Path.GetFullPath(iesFilePath)) ?? throw new LogicException();
+                string filename = Path.GetFullPath(words[1], directory);
                 if (!File.Exists(filename)) throw new Exception();
                 var text = File.ReadAllText(filename);
                 string[] delimiterStrings = { " ", "\r\n", "\n" };
@@ -226,7 +227,7 @@ namespace IESNA
                 index += angles.Length;
                 for (int i = 0; i < angles.Length; i++)
                 {
-                    a0s.Add(double.Parse(angles[i]));
+                    a0s.Add(double.Parse(angles[i], CultureInfo.InvariantCulture));
                 }
                 lines.RemoveAt(0);
             }
@@ -239,7 +240,7 @@ namespace IESNA
                 index += angles.Length;
                 for (int i = 0; i < angles.Length; i++)
                 {
-                    a1s.Add(double.Parse(angles[i]));
+                    a1s.Add(double.Parse(angles[i], CultureInfo.InvariantCulture));
                 }
                 lines.RemoveAt(0);
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace IESNA.Editions
 {
@@ -30,11 +31,11 @@ namespace IESNA.Editions
             {
                 if (i == 0)
                 {
-                    LM63.AppendText(LineLength - Environment.NewLine.Length, lines, "", tilt.GetAngle(i).ToString());
+                    LM63.AppendText(LineLength - Environment.NewLine.Length, lines, "", tilt.GetAngle(i).ToString(CultureInfo.InvariantCulture));
                 }
                 else
                 {
-                    LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, tilt.GetAngle(i).ToString());
+                    LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, tilt.GetAngle(i).ToString(CultureInfo.InvariantCulture));
                 }
             }
 
@@ -43,11 +44,11 @@ namespace IESNA.Editions
             {
                 if (i == 0)
                 {
-                    LM63.AppendText(LineLength - Environment.NewLine.Length, lines, "", tilt.GetFactor(i).ToString());
+                    LM63.AppendText(LineLength - Environment.NewLine.Length, lines, "", tilt.GetFactor(i).ToString(CultureInfo.InvariantCulture));
                 }
                 else
                 {
-                    LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, tilt.GetFactor(i).ToString());
+                    LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, tilt.GetFactor(i).ToString(CultureInfo.InvariantCulture));
                 }
             }
 
@@ -64,8 +65,8 @@ namespace IESNA.Editions
             List<string> lines = new List<string>() { "" };
 
             LM63.AppendText(LineLength - Environment.NewLine.Length, lines, "", dataHeader.NumberOfLamps.ToString());
-            LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.LumensPerLamp.ToString());
-            LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.Multiplier.ToString());
+            LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.LumensPerLamp.ToString(CultureInfo.InvariantCulture));
+            LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.Multiplier.ToString(CultureInfo.InvariantCulture));
 
             LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.NumberOfVerticalAngles.ToString());
             LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.NumberOfHorizontalAngles.ToString());
@@ -83,14 +84,14 @@ namespace IESNA.Editions
                 case UnitType.METER: LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, "2"); break;
             }
 
-            LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.Width.ToString());
-            LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.Length.ToString());
-            LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.Height.ToString());
+            LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.Width.ToString(CultureInfo.InvariantCulture));
+            LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.Length.ToString(CultureInfo.InvariantCulture));
+            LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.Height.ToString(CultureInfo.InvariantCulture));
 
             lines.Add("");
-            LM63.AppendText(LineLength - Environment.NewLine.Length, lines, "", dataHeader.BallastFactor.ToString());
-            LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.FileGenerationInfo.ToString());
-            LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.InputWatts.ToString());
+            LM63.AppendText(LineLength - Environment.NewLine.Length, lines, "", dataHeader.BallastFactor.ToString(CultureInfo.InvariantCulture));
+            LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.FileGenerationInfo.ToString(CultureInfo.InvariantCulture));
+            LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, dataHeader.InputWatts.ToString(CultureInfo.InvariantCulture));
 
             string result = "";
             for (int i = 0; i < lines.Count; i++)
@@ -109,11 +110,11 @@ namespace IESNA.Editions
             {
                 if (i == 0)
                 {
-                    LM63.AppendText(LineLength - Environment.NewLine.Length, lines, "", candelaData.GetVerticalAngle(i).ToString());
+                    LM63.AppendText(LineLength - Environment.NewLine.Length, lines, "", candelaData.GetVerticalAngle(i).ToString(CultureInfo.InvariantCulture));
                 }
                 else
                 {
-                    LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, candelaData.GetVerticalAngle(i).ToString());
+                    LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, candelaData.GetVerticalAngle(i).ToString(CultureInfo.InvariantCulture));
                 }
             }
 
@@ -122,11 +123,11 @@ namespace IESNA.Editions
             {
                 if (i == 0)
                 {
-                    LM63.AppendText(LineLength - Environment.NewLine.Length, lines, "", candelaData.GetHorizontalAngle(i).ToString());
+                    LM63.AppendText(LineLength - Environment.NewLine.Length, lines, "", candelaData.GetHorizontalAngle(i).ToString(CultureInfo.InvariantCulture));
                 }
                 else
                 {
-                    LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, candelaData.GetHorizontalAngle(i).ToString());
+                    LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, candelaData.GetHorizontalAngle(i).ToString(CultureInfo.InvariantCulture));
                 }
             }
 
@@ -137,11 +138,11 @@ namespace IESNA.Editions
                 {
                     if (iV == 0)
                     {
-                        LM63.AppendText(LineLength - Environment.NewLine.Length, lines, "", candelaData[iH, iV].ToString());
+                        LM63.AppendText(LineLength - Environment.NewLine.Length, lines, "", candelaData[iH, iV].ToString(CultureInfo.InvariantCulture));
                     }
                     else
                     {
-                        LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, candelaData[iH, iV].ToString());
+                        LM63.AppendText(LineLength - Environment.NewLine.Length, lines, LM63.Delimiter, candelaData[iH, iV].ToString(CultureInfo.InvariantCulture));
                     }
                 }
                 if (iH != candelaData.NumberOfHorizontalAngles - 1)

@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace IESNA.Editions;
 public static class LM631991
 {
@@ -19,11 +21,11 @@ public static class LM631991
         {
             if (i == 0)
             {
-                LM63.AppendText(LineLength - Environment.NewLine.Length, result, "", tilt.GetAngle(i).ToString());
+                LM63.AppendText(LineLength - Environment.NewLine.Length, result, "", tilt.GetAngle(i).ToString(CultureInfo.InvariantCulture));
             }
             else
             {
-                LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", tilt.GetAngle(i).ToString());
+                LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", tilt.GetAngle(i).ToString(CultureInfo.InvariantCulture));
             }
         }
         result.Add("");
@@ -31,11 +33,11 @@ public static class LM631991
         {
             if (i == 0)
             {
-                LM63.AppendText(LineLength - Environment.NewLine.Length, result, "", tilt.GetFactor(i).ToString());
+                LM63.AppendText(LineLength - Environment.NewLine.Length, result, "", tilt.GetFactor(i).ToString(CultureInfo.InvariantCulture));
             }
             else
             {
-                LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", tilt.GetFactor(i).ToString());
+                LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", tilt.GetFactor(i).ToString(CultureInfo.InvariantCulture));
             }
         }
         for (int i = 0; i < result.Count; i++)
@@ -49,8 +51,8 @@ public static class LM631991
     {
         var result = new List<string> { "" };
         LM63.AppendText(LineLength - Environment.NewLine.Length, result, "", dataHeader.NumberOfLamps.ToString());
-        LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.LumensPerLamp.ToString());
-        LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.Multiplier.ToString());
+        LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.LumensPerLamp.ToString(CultureInfo.InvariantCulture));
+        LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.Multiplier.ToString(CultureInfo.InvariantCulture));
         LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.NumberOfVerticalAngles.ToString());
         LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.NumberOfHorizontalAngles.ToString());
         switch (dataHeader.PhotometricType)
@@ -74,13 +76,13 @@ public static class LM631991
                 LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", 2.ToString());
                 break;
         }
-        LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.Width.ToString());
-        LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.Length.ToString());
-        LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.Height.ToString());
+        LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.Width.ToString(CultureInfo.InvariantCulture));
+        LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.Length.ToString(CultureInfo.InvariantCulture));
+        LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.Height.ToString(CultureInfo.InvariantCulture));
         result.Add("");
-        LM63.AppendText(LineLength - Environment.NewLine.Length, result, "", dataHeader.BallastFactor.ToString());
-        LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.FileGenerationInfo.ToString());
-        LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.InputWatts.ToString());
+        LM63.AppendText(LineLength - Environment.NewLine.Length, result, "", dataHeader.BallastFactor.ToString(CultureInfo.InvariantCulture));
+        LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.FileGenerationInfo.ToString(CultureInfo.InvariantCulture));
+        LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.InputWatts.ToString(CultureInfo.InvariantCulture));
         var buff = "";
         for (int i = 0; i < result.Count; i++)
         {
@@ -97,11 +99,11 @@ public static class LM631991
         {
             if (i == 0)
             {
-                LM63.AppendText(LineLength - Environment.NewLine.Length, result, "", candelaData.GetVerticalAngle(i).ToString());
+                LM63.AppendText(LineLength - Environment.NewLine.Length, result, "", candelaData.GetVerticalAngle(i).ToString(CultureInfo.InvariantCulture));
             }
             else
             {
-                LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", candelaData.GetVerticalAngle(i).ToString());
+                LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", candelaData.GetVerticalAngle(i).ToString(CultureInfo.InvariantCulture));
             }
         }
         result.Add("");
@@ -109,11 +111,11 @@ public static class LM631991
         {
             if (i == 0)
             {
-                LM63.AppendText(LineLength - Environment.NewLine.Length, result, "", candelaData.GetHorizontalAngle(i).ToString());
+                LM63.AppendText(LineLength - Environment.NewLine.Length, result, "", candelaData.GetHorizontalAngle(i).ToString(CultureInfo.InvariantCulture));
             }
             else
             {
-                LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", candelaData.GetHorizontalAngle(i).ToString());
+                LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", candelaData.GetHorizontalAngle(i).ToString(CultureInfo.InvariantCulture));
             }
         }
         result.Add("");
@@ -123,11 +125,11 @@ public static class LM631991
             {
                 if (j == 0)
                 {
-                    LM63.AppendText(LineLength - Environment.NewLine.Length, result, "", candelaData[i, j].ToString());
+                    LM63.AppendText(LineLength - Environment.NewLine.Length, result, "", candelaData[i, j].ToString(CultureInfo.InvariantCulture));
                 }
                 else
                 {
-                    LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", candelaData[i, j].ToString());
+                    LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", candelaData[i, j].ToString(CultureInfo.InvariantCulture));
                 }
             }
             if (i != candelaData.NumberOfHorizontalAngles - 1)

@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace IESNA.Editions;
 public static class LM632019
 {
@@ -15,7 +17,7 @@ public static class LM632019
         buff += tilt.NumberOfTiltAngles.ToString() + Environment.NewLine;
         for (int i = 0; i < tilt.NumberOfTiltAngles; i++)
         {
-            buff += tilt.GetAngle(i).ToString();
+            buff += tilt.GetAngle(i).ToString(CultureInfo.InvariantCulture);
             if (tilt.NumberOfTiltAngles - 1 != i)
             {
                 buff += " ";
@@ -24,7 +26,7 @@ public static class LM632019
         buff += Environment.NewLine;
         for (int i = 0; i < tilt.NumberOfTiltAngles; i++)
         {
-            buff += tilt.GetFactor(i).ToString();
+            buff += tilt.GetFactor(i).ToString(CultureInfo.InvariantCulture);
             if (tilt.NumberOfTiltAngles - 1 != i)
             {
                 buff += " ";
@@ -39,8 +41,8 @@ public static class LM632019
         // 11 12 13 14 15 2 1 0.0 0.0 0.0 1.00 0 0.00
         var buff = "";
         buff += dataHeader.NumberOfLamps.ToString() + " ";
-        buff += dataHeader.LumensPerLamp.ToString() + " ";
-        buff += dataHeader.Multiplier.ToString() + " ";
+        buff += dataHeader.LumensPerLamp.ToString(CultureInfo.InvariantCulture) + " ";
+        buff += dataHeader.Multiplier.ToString(CultureInfo.InvariantCulture) + " ";
         buff += dataHeader.NumberOfVerticalAngles.ToString() + " ";
         buff += dataHeader.NumberOfHorizontalAngles.ToString() + " ";
         switch (dataHeader.PhotometricType)
@@ -64,12 +66,12 @@ public static class LM632019
                 buff += 2.ToString() + " ";
                 break;
         }
-        buff += dataHeader.Width.ToString() + " ";
-        buff += dataHeader.Length.ToString() + " ";
-        buff += dataHeader.Height.ToString() + " ";
-        buff += dataHeader.BallastFactor.ToString() + " ";
-        buff += dataHeader.FileGenerationInfo.ToString() + " ";
-        buff += dataHeader.InputWatts.ToString() + Environment.NewLine;
+        buff += dataHeader.Width.ToString(CultureInfo.InvariantCulture) + " ";
+        buff += dataHeader.Length.ToString(CultureInfo.InvariantCulture) + " ";
+        buff += dataHeader.Height.ToString(CultureInfo.InvariantCulture) + " ";
+        buff += dataHeader.BallastFactor.ToString(CultureInfo.InvariantCulture) + " ";
+        buff += dataHeader.FileGenerationInfo.ToString(CultureInfo.InvariantCulture) + " ";
+        buff += dataHeader.InputWatts.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
         return buff;
     }
 
@@ -78,7 +80,7 @@ public static class LM632019
         var buff = "";
         for (int i = 0; i < candelaData.NumberOfVerticalAngles; i++)
         {
-            buff += candelaData.GetVerticalAngle(i).ToString();
+            buff += candelaData.GetVerticalAngle(i).ToString(CultureInfo.InvariantCulture);
             if (candelaData.NumberOfVerticalAngles - 1 != i)
             {
                 buff += " ";
@@ -90,7 +92,7 @@ public static class LM632019
         }
         for (int i = 0; i < candelaData.NumberOfHorizontalAngles; i++)
         {
-            buff += candelaData.GetHorizontalAngle(i).ToString();
+            buff += candelaData.GetHorizontalAngle(i).ToString(CultureInfo.InvariantCulture);
             if (candelaData.NumberOfHorizontalAngles - 1 != i)
             {
                 buff += " ";
@@ -104,7 +106,7 @@ public static class LM632019
         {
             for (int j = 0; j < candelaData.NumberOfVerticalAngles; j++)
             {
-                buff += candelaData[i, j].ToString();
+                buff += candelaData[i, j].ToString(CultureInfo.InvariantCulture);
                 if (candelaData.NumberOfVerticalAngles - 1 == j)
                 {
                     buff += Environment.NewLine;
