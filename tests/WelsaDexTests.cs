@@ -60,6 +60,11 @@ public class WelsaDexTests
         var cv = (c * new ComplexColumnVector(new Complex[] { 1, Complex.ImaginaryOne })).GetColumn(0);
         Assert.Equal(Complex.Zero, cv[0]);
         Assert.Equal(new Complex(0, 2), cv[1]);
+
+        // Equal values must hash alike, so a copy is found in a hash set.
+        Assert.Contains(new Matrix(new double[,] { { 1, 2 } }), new HashSet<Matrix> { new Matrix(new double[,] { { 1, 2 } }) });
+        Assert.Contains(new ComplexMatrix(new Complex[,] { { 1, Complex.ImaginaryOne } }), new HashSet<ComplexMatrix> { new ComplexMatrix(new Complex[,] { { 1, Complex.ImaginaryOne } }) });
+        Assert.Contains(new ComplexColumnVector(new Complex[] { 1, 2 }), new HashSet<ComplexColumnVector> { new ComplexColumnVector(new Complex[] { 1, 2 }) });
     }
 
     [Fact]
@@ -99,6 +104,11 @@ public class WelsaDexTests
         var qr = MatLib.QRDecomposition(new Matrix(new double[,] { { 3, 1 }, { 4, 2 } }), true);
         Near(new double[,] { { 5, 2.2 }, { 0, 0.4 } }, qr.R);
         Near(new double[,] { { 0.6, -0.8 }, { 0.8, 0.6 } }, qr.Q);
+
+        // A zero leading entry still has a reflection: the swap matrix is Q with R = I.
+        var swap = MatLib.QRDecomposition(new Matrix(new double[,] { { 0, 1 }, { 1, 0 } }), true);
+        Near(new double[,] { { 1, 0 }, { 0, 1 } }, swap.R);
+        Near(new double[,] { { 0, 1 }, { 1, 0 } }, swap.Q);
     }
 
     [Fact]
@@ -118,6 +128,8 @@ public class WelsaDexTests
         Near((Math.Sqrt(5) - 1) / 2, pm.EigenVector[0], 1e-6);
         Near(1, pm.EigenVector[1]);
         Assert.Throws<SaftyLimitException>(() => MatLib.PowerMethod(new Matrix(new double[,] { { 2, 1 }, { 1, 3 } }), 1e-13, 3));
+        // The dominant eigenvalue sits in the second place.
+        Near(2, MatLib.PowerMethod(new Matrix(new double[,] { { 1, 0 }, { 0, 2 } }), 1e-13, 200).EigenValue);
     }
 
     [Fact]
@@ -161,6 +173,8 @@ public class WelsaDexTests
         var prod = Linear.Prod(new Linear(Points(0, 1, 2, 3)), new Linear(Points(0, 2, 2, 2)), 0, 2, 4);
         Near(5.5, prod.Value(1.75));
         Near(6, prod.Value(2));
+        // 0.7 / 1 + 0.2 rounds below 0.9, yet the last sample must be at 0.9.
+        Near(1, Linear.Prod(new Linear(Points(0.2, 1, 0.9, 1)), new Linear(Points(0.2, 1, 0.9, 1)), 0.2, 0.9, 1).Value(0.9));
     }
 
     [Fact]
@@ -170,6 +184,12 @@ public class WelsaDexTests
         var parabola = new Lagrange(Points(0, 0, 1, 1, 2, 4));
         Near(2.75, Trapezoidal.Run(parabola, 0, 2, 4));
         Near(2.75, Trapezoidal.Run(parabola, 0, 2, 0.5));
+        // 0.3 / 0.1 rounds below 3: h = 0.1 gives 0.1 * (0.01 + 0.04 + 0.09 / 2) = 0.0095.
+        Near(0.0095, Trapezoidal.Run(parabola, 0, 0.3, 0.1));
+        // 1 / 0.3 is not whole: four steps of 0.25 give 0.125 * (2 * (0.0625 + 0.25 + 0.5625) + 1) = 0.34375.
+        Near(0.34375, Trapezoidal.Run(parabola, 0, 1, 0.3));
+        // 0.3 + 0.6 rounds above 0.9, where the line through (0.3, 1) and (0.9, 1) is 0.
+        Near(0.6, Trapezoidal.Run(new Linear(Points(0.3, 1, 0.9, 1)), 0.3, 0.9, 1));
     }
 
     [Fact]
@@ -286,6 +306,11 @@ public class WelsaDexTests
         var u = dls.Algorithm(new ColumnVector(2), 0.01);
         Near(1, u[0], 1e-4);
         Near(2, u[1], 1e-4);
+
+        // y = e^x from k = 0: a step that raises the error must be refused.
+        var exp = new[] { 0, 0.5, 1, 1.5, 2 }.Select(x => new ColumnVector(new[] { x, Math.Exp(x) })).ToArray();
+        var k = new DLS((x, u) => Math.Exp(u[0] * x[0]), (x, u) => new ColumnVector(new[] { x[0] * Math.Exp(u[0] * x[0]) }), exp).Algorithm(new ColumnVector(1), 0.01);
+        Near(1, k[0], 1e-4);
     }
 
     [Fact]

@@ -256,7 +256,7 @@ namespace WelsaDex
         /// <returns>ハッシュコード</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return this.matrix.GetHashCode();
         }
 
         public static bool operator ==(ComplexColumnVector? left, ComplexColumnVector? right)

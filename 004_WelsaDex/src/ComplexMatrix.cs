@@ -97,7 +97,9 @@ namespace WelsaDex
         #region 比較・ハッシュ
         public override int GetHashCode()
         {
-            return base.GetHashCode() ^ this._elems.GetHashCode();
+            HashCode hash = new HashCode();
+            foreach (Complex elem in this._elems) hash.Add(elem);
+            return hash.ToHashCode();
         }
         #endregion
 

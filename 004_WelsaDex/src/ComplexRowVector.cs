@@ -254,7 +254,7 @@ namespace WelsaDex
         /// <returns>ハッシュコード</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return this.matrix.GetHashCode();
         }
 
         public static bool operator ==(ComplexRowVector? left, ComplexRowVector? right)

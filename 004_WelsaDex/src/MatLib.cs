@@ -408,6 +408,7 @@ namespace WelsaDex
             ComplexColumnVector[] orthogonalVectors = new ComplexColumnVector[vectors.Length];
             result.R = new ComplexMatrix(vectors.Length, vectors.Length);
             result.R[0, 0] = ComplexColumnVector.Norm(vectors[0]);
+            if (result.R[0, 0] == 0.0) throw new NotLinearyIndependenceException();
             orthogonalVectors[0] = vectors[0] / result.R[0, 0];
             for (int j = 1; j < vectors.Length; j++)
             {
@@ -444,6 +445,7 @@ namespace WelsaDex
             ComplexRowVector[] orthogonalVectors = new ComplexRowVector[vectors.Length];
             result.R = new ComplexMatrix(vectors.Length, vectors.Length);
             result.R[0, 0] = ComplexRowVector.Norm(vectors[0]);
+            if (result.R[0, 0] == 0.0) throw new NotLinearyIndependenceException();
             orthogonalVectors[0] = vectors[0] / result.R[0, 0];
             for (int j = 1; j < vectors.Length; j++)
             {
@@ -457,6 +459,8 @@ namespace WelsaDex
                 result.R[j, j] = ComplexRowVector.Norm(orthogonalVectors[j]);
                 if (result.R[j, j] != 0.0)
                     orthogonalVectors[j] /= result.R[j, j];
+                else
+                    throw new NotLinearyIndependenceException();
             }
             result.Q = new ComplexMatrix(orthogonalVectors.Length, orthogonalVectors[0].Dimension);
             for (int j = 0; j < orthogonalVectors.Length; j++)
@@ -482,14 +486,14 @@ namespace WelsaDex
             for (int i = unitSize; i < x.Dimension; i++)
                 tmp += Math.Pow(x[i], 2);
             double tmp2 = Math.Sqrt(Math.Pow(x[unitSize], 2) * tmp);
-            if (tmp2 == 0.0) throw new NotLinearyIndependenceException();
+            if (tmp == 0.0) throw new NotLinearyIndependenceException();
             Matrix u = new Matrix(x.Dimension, 1);
             Matrix ut = new Matrix(1, u.RowSize);
             for (int i = unitSize; i < x.Dimension; i++)
             {
                 if (i == unitSize)
                 {
-                    u[i, 0] = (1.0 + tmp / tmp2) * x[i];
+                    u[i, 0] = x[i] + Math.CopySign(Math.Sqrt(tmp), x[i]);
                     ut[0, i] = u[i, 0];
                 }
                 else
@@ -514,14 +518,14 @@ namespace WelsaDex
             for (int i = unitSize; i < x.Dimension; i++)
                 tmp += Math.Pow(Complex.Abs(x[i]), 2);
             double tmp2 = Math.Sqrt(Math.Pow(Complex.Abs(x[unitSize]), 2) * tmp);
-            if (tmp2 == 0.0) throw new NotLinearyIndependenceException();
+            if (tmp == 0.0) throw new NotLinearyIndependenceException();
             ComplexMatrix u = new ComplexMatrix(x.Dimension, 1);
             ComplexMatrix ut = new ComplexMatrix(1, u.RowSize);
             for (int i = unitSize; i < x.Dimension; i++)
             {
                 if (i == unitSize)
                 {
-                    u[i, 0] = (1.0 + tmp / tmp2) * x[i];
+                    u[i, 0] = x[i] + Complex.FromPolarCoordinates(Math.Sqrt(tmp), x[i].Phase);
                     ut[0, i] = new Complex(u[i, 0].Real, -1 * u[i, 0].Imaginary);
                 }
                 else
@@ -868,11 +872,12 @@ namespace WelsaDex
             ColumnVector x = new ColumnVector(a.RowSize);
             for (int j = 0; j < x.Dimension; j++) x[j] = 1.0;
             double tmp, lambda = 0;
+            int m = 0;
             for (int j = 0; j < maxIteration; j++)
             {
                 tmp = lambda;
                 ColumnVector y = (a * x).GetColumn(0);
-                lambda = y[0] / x[0];
+                lambda = y[m] / x[m];
                 if (Math.Abs((lambda - tmp) / tmp) < epsilon)
                 {
                     ret.EigenVector = x;
@@ -882,7 +887,7 @@ namespace WelsaDex
                 double maximumAbs = 0;
                 for (int k = 0; k < y.Dimension; k++)
                     if (Math.Abs(maximumAbs) < Math.Abs(y[k]))
-                        maximumAbs = y[k];
+                        maximumAbs = y[m = k];
                 x = y / maximumAbs;
             }
             throw new SaftyLimitException();
@@ -902,11 +907,12 @@ namespace WelsaDex
             ComplexColumnVector x = new ComplexColumnVector(a.RowSize);
             for (int j = 0; j < x.Dimension; j++) x[j] = 1.0;
             Complex tmp, lambda = 0;
+            int m = 0;
             for (int j = 0; j < maxIteration; j++)
             {
                 tmp = lambda;
                 ComplexColumnVector y = (a * x).GetColumn(0);
-                lambda = y[0] / x[0];
+                lambda = y[m] / x[m];
                 if (Complex.Abs((lambda - tmp) / tmp) < epsilon)
                 {
                     ret.EigenVector = x;
@@ -916,7 +922,7 @@ namespace WelsaDex
                 Complex maximumAbs = 0;
                 for (int k = 0; k < y.Dimension; k++)
                     if (Complex.Abs(maximumAbs) < Complex.Abs(y[k]))
-                        maximumAbs = y[k];
+                        maximumAbs = y[m = k];
                 x = y / maximumAbs;
             }
             throw new SaftyLimitException();

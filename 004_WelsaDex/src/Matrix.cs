@@ -81,7 +81,9 @@ public class Matrix : IEquatable<Matrix>, IFormattable
 
     public override int GetHashCode()
     {
-        return base.GetHashCode() ^ _elems.GetHashCode();
+        var hash = new HashCode();
+        foreach (var elem in _elems) hash.Add(elem);
+        return hash.ToHashCode();
     }
 
     public Matrix Transpose()

@@ -267,7 +267,7 @@ public class RowVector
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return matrix.GetHashCode();
     }
 
     #region compare operators

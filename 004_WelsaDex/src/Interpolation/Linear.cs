@@ -37,7 +37,7 @@ public class Linear : IInterpolation
         Data2D[] datas = new Data2D[division + 1];
         for (int i = 0; i <= division; i++)
         {
-            double x = gap * i + min;
+            double x = i == division ? max : gap * i + min;
             datas[i] = new Data2D(x, left.Value(x) * right.Value(x));
         }
         return new Linear(datas);

@@ -119,12 +119,12 @@ namespace WelsaDex.Optimization {
 					break;
 				}
 
-				if (ColumnVector.Norm(gradient) > MeritFunction(u)) {
+				if (MeritFunction(u + dvec) > MeritFunction(u)) {
 					d *= 10.0;
 				} else {
 					d /= 10.0;
+					u += dvec;
 				}
-				u += dvec;
 			}
 			return u;
 		}
