@@ -1,3 +1,4 @@
+using System.Globalization;
 using DraroNia.Exceptions;
 using DraroNia.Lighting;
 using DraroNia.RayTrace;
@@ -129,11 +130,26 @@ public class DraroNiaTests
     }
 
     [Fact]
-    public void Skew_AsphericSurfaceConvergesOntoTheSurface()
+    public async Task Skew_AsphericSurfaceConvergesOntoTheSurface()
     {
         // asphere.csv: a '#' header line, then R = 20, n = 1.5, A (r^2 term) = 0.01.
         Lens lens = Assert.Single(Skew.LensLoad(DataPath("asphere.csv")));
         Assert.True(lens.IsAspherical);
+
+        // Lens and sequence files keep dot decimals under a culture whose decimal separator is a comma.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(0.01, Skew.LensLoad(DataPath("asphere.csv"))[0].A);
+            var seq = new Sequence();
+            seq.FileLoad(DataPath("biconvex.csv"));
+            Assert.Equal(1.5, seq.GetSequence()[0].Refractive);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
 
         // The surface x = 20 (1 - sqrt(1 - r^2 / 400)) + 0.01 r^2 passes (20 - sqrt(375) + 0.25, 5, 0).
         // A ray rising 1 in 2 is aimed at that point from 10 units to its left, on the axis.
@@ -150,5 +166,12 @@ public class DraroNiaTests
         Assert.Equal(Math.Cos(a), hit.Q![0], 8);
         Assert.Equal(Math.Sin(a), hit.Q[1], 8);
         Assert.Equal(0, hit.Q[2], 8);
+
+        // A ray from the axis rising at 40 degrees crosses the base sphere but passes over the
+        // asphere's rim (at r = 20 the ray is at x = 13.8, the surface at x = 24): a miss, not a hang.
+        double t = 40 * Math.PI / 180;
+        SkewReturn miss = await Task.Run(() => Skew.Trace(V(-10, 0, 0), V(Math.Cos(t), Math.Sin(t), 0), 0, 1, lens))
+            .WaitAsync(TimeSpan.FromSeconds(10));
+        Assert.Equal(Skew.Cause.Failure, miss.cause);
     }
 }

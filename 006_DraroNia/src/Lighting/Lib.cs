@@ -81,6 +81,10 @@ static public class Lib
                 itns[m].Phi = PointByPoint(ies, ies_pos, i_dir, t_dir, meas_normal, itns[m].Position,
                     0) * itns[m].Square;
             }
+            else
+            {
+                return null;
+            }
         }
         return itns;
     }
@@ -121,7 +125,7 @@ static public class Lib
                 degv = Math.Asin(uvec2[2]) * 180 / Math.PI;
                 /*こっちはそのままでいき、-90<α<90となるので
                 0なら0 0.5なら30 -0.5なら-30 0.707 なら45 -0.707なら-45 １なら-90 -1なら90となり逆でよい*/
-                degh = Math.Asin(uvec2[1] / Math.Sqrt(Math.Pow(uvec2[0], 2) + Math.Pow(uvec[1], 2)))
+                degh = Math.Asin(uvec2[1] / Math.Sqrt(Math.Pow(uvec2[0], 2) + Math.Pow(uvec2[1], 2)))
                     * 180 / Math.PI;
                 break;
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -47,25 +48,25 @@ public class Sequence
 
     public void FileLoad(string infile)
     {
-        StreamReader sr = new(infile);
+        using StreamReader sr = new(infile);
         while (!sr.EndOfStream)
         {
             string? str = sr.ReadLine();
             if (str != null)
             {
                 string[] buf = str.Split(separator, StringSplitOptions.None);
-                if (!(buf[0].StartsWith('#')))
+                if (!(buf[0].StartsWith('#')) && buf.Length == 9)
                 {
                     DataRow dr = dt.NewRow();
                     dr["No"] = int.Parse(buf[0]);
-                    dr["Radius"] = double.Parse(buf[1]);
-                    dr["Distance"] = double.Parse(buf[2]);
-                    dr["Refractive"] = double.Parse(buf[3]);
-                    dr["Asp2"] = double.Parse(buf[4]);
-                    dr["Asp4"] = double.Parse(buf[5]);
-                    dr["Asp6"] = double.Parse(buf[6]);
-                    dr["Asp8"] = double.Parse(buf[7]);
-                    dr["Asp10"] = double.Parse(buf[8]);
+                    dr["Radius"] = double.Parse(buf[1], CultureInfo.InvariantCulture);
+                    dr["Distance"] = double.Parse(buf[2], CultureInfo.InvariantCulture);
+                    dr["Refractive"] = double.Parse(buf[3], CultureInfo.InvariantCulture);
+                    dr["Asp2"] = double.Parse(buf[4], CultureInfo.InvariantCulture);
+                    dr["Asp4"] = double.Parse(buf[5], CultureInfo.InvariantCulture);
+                    dr["Asp6"] = double.Parse(buf[6], CultureInfo.InvariantCulture);
+                    dr["Asp8"] = double.Parse(buf[7], CultureInfo.InvariantCulture);
+                    dr["Asp10"] = double.Parse(buf[8], CultureInfo.InvariantCulture);
                     dt.Rows.Add(dr);
                 }
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using WelsaDex;
@@ -24,7 +25,7 @@ public class Skew
     static public Lens[] LensLoad(string infile)
     {
         List<Lens> buf = new();
-        StreamReader sr = new(infile);
+        using StreamReader sr = new(infile);
         while (!sr.EndOfStream)
         {
             string? str = sr.ReadLine();
@@ -35,13 +36,13 @@ public class Skew
                 {
                     Lens lens = new()
                     {
-                        r = double.Parse(table[1]),
-                        n = double.Parse(table[2]),
-                        A = double.Parse(table[3]),
-                        B = double.Parse(table[4]),
-                        C = double.Parse(table[5]),
-                        D = double.Parse(table[6]),
-                        E = double.Parse(table[7])
+                        r = double.Parse(table[1], CultureInfo.InvariantCulture),
+                        n = double.Parse(table[2], CultureInfo.InvariantCulture),
+                        A = double.Parse(table[3], CultureInfo.InvariantCulture),
+                        B = double.Parse(table[4], CultureInfo.InvariantCulture),
+                        C = double.Parse(table[5], CultureInfo.InvariantCulture),
+                        D = double.Parse(table[6], CultureInfo.InvariantCulture),
+                        E = double.Parse(table[7], CultureInfo.InvariantCulture)
                     };
                     buf.Add(lens);
                 }
@@ -138,7 +139,7 @@ public class Skew
                 B = -yj * dfyz;
                 C = -zj * dfyz;
                 double nrm = qx * A + qy * B + qz * C;
-                if (Math.Abs(nrm) < 1e-10)
+                if (Math.Abs(nrm) < 1e-10 || double.IsNaN(nrm))
                 {
                     result.cause = Cause.Failure;
                     return result;
