@@ -67,7 +67,7 @@ namespace ColorTools
                         //outputR = 0
                         //outputG = 255
                         //outputB = 255;0
-                        tentativeColor = ((byte)(255 * (1 - ((base100 - (Convert.ToDouble(0.25))) * 4))));
+                        tentativeColor = ((byte)(255 * (1 - ((base100 - 0.25) * 4))));
                         returnColor = new SKColor(0, 255, tentativeColor);
                     }
                     else if (base100 >= 0.5 && base100 < 0.75)
@@ -76,7 +76,7 @@ namespace ColorTools
                         //outputR = 0;255
                         //outputG = 255
                         //outputB = 0
-                        tentativeColor = ((byte)(255 * (base100 - (Convert.ToDouble(0.5))) * 4));
+                        tentativeColor = ((byte)(255 * (base100 - 0.5) * 4));
                         returnColor = new SKColor(tentativeColor, 255, 0);
                     }
                     else
@@ -85,7 +85,7 @@ namespace ColorTools
                         //outputR = 255
                         //outputG = 255;0
                         //outputB = 0
-                        tentativeColor = ((byte)(255 * (1 - ((base100 - (Convert.ToDouble(0.75))) * 4))));
+                        tentativeColor = ((byte)(255 * (1 - ((base100 - 0.75) * 4))));
                         returnColor = new SKColor(255, tentativeColor, 0);
                     }
                     return returnColor;
@@ -168,7 +168,7 @@ namespace ColorTools
             if (max == 0)
                 hsv.S = 255;
             else
-                hsv.S = (int)((double)(max - min) / max * 255);
+                hsv.S = (int)((max - min) / max * 255);
 
             hsv.V = (int)max;
             return hsv;
