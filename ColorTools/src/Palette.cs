@@ -47,36 +47,35 @@ namespace ColorTools
             {
                 if (Max != Min)
                 {
-                    double target = Max - Min;
-                    double base100 = (Value - Min) / target;
+                    double ratio = (Value - Min) / (Max - Min);
 
                     SKColor returnColor;
                     byte tentativeColor;
-                    if (base100 >= 0 && base100 < 0.25)
+                    if (ratio >= 0 && ratio < 0.25)
                     {
                         //inputPara = 0
                         //outputR = 0
                         //outputG = 0;255
                         //outputB = 255
-                        tentativeColor = ((byte)(base100 * 255 * 4));
+                        tentativeColor = ((byte)(ratio * 255 * 4));
                         returnColor = new SKColor(0, tentativeColor, 255);
                     }
-                    else if (base100 >= 0.25 && base100 < 0.5)
+                    else if (ratio >= 0.25 && ratio < 0.5)
                     {
                         //inputPara = 0.25
                         //outputR = 0
                         //outputG = 255
                         //outputB = 255;0
-                        tentativeColor = ((byte)(255 * (1 - ((base100 - 0.25) * 4))));
+                        tentativeColor = ((byte)(255 * (1 - ((ratio - 0.25) * 4))));
                         returnColor = new SKColor(0, 255, tentativeColor);
                     }
-                    else if (base100 >= 0.5 && base100 < 0.75)
+                    else if (ratio >= 0.5 && ratio < 0.75)
                     {
                         //inputPara = 0.5
                         //outputR = 0;255
                         //outputG = 255
                         //outputB = 0
-                        tentativeColor = ((byte)(255 * (base100 - 0.5) * 4));
+                        tentativeColor = ((byte)(255 * (ratio - 0.5) * 4));
                         returnColor = new SKColor(tentativeColor, 255, 0);
                     }
                     else
@@ -85,7 +84,7 @@ namespace ColorTools
                         //outputR = 255
                         //outputG = 255;0
                         //outputB = 0
-                        tentativeColor = ((byte)(255 * (1 - ((base100 - 0.75) * 4))));
+                        tentativeColor = ((byte)(255 * (1 - ((ratio - 0.75) * 4))));
                         returnColor = new SKColor(255, tentativeColor, 0);
                     }
                     return returnColor;
