@@ -16,20 +16,20 @@ public class BSpline : IInterpolation
         Array.Copy(knot, _knot, knot.Length);
         _m = m;
         if(datas.Length - knot.Length + m != 0) throw new BadConditionException("need datas.Length - knot.Length + m");
-        Matrix tmp0 = new Matrix(Datas.Length, Datas.Length);
-        Matrix tmp1 = new Matrix(Datas.Length, 1);
-        for (int i = 0; i < tmp0.RowSize;i++)
+        Matrix basis = new Matrix(Datas.Length, Datas.Length);
+        Matrix values = new Matrix(Datas.Length, 1);
+        for (int i = 0; i < basis.RowSize;i++)
         {
-            for (int j = 0; j < tmp0.ColumnSize; j++)
+            for (int j = 0; j < basis.ColumnSize; j++)
             {
-                tmp0[i, j] = N(_m, j + 1, datas[i].X);
+                basis[i, j] = N(_m, j + 1, datas[i].X);
             }
         }
-        for (int i = 0; i < tmp1.RowSize; i++)
+        for (int i = 0; i < values.RowSize; i++)
         {
-            tmp1[i, 0] = Datas[i].Y;
+            values[i, 0] = Datas[i].Y;
         }
-        _c = tmp0.Inverse() * tmp1;
+        _c = basis.Inverse() * values;
     }
     public double Value(double x)
     {
@@ -57,9 +57,9 @@ public class BSpline : IInterpolation
                 return 0;
             }
         }
-        double tmp0 = (x - _knot[j - r + m - 1]) * M(m, r - 1, j - 1, x) + (_knot[j + m - 1] - x) * M(m, r - 1, j, x);
-        if (tmp0 == 0) return 0;
-        double tmp1 = _knot[j + m - 1] - _knot[j - r + m - 1];
-        return tmp0 / tmp1;
+        double numerator = (x - _knot[j - r + m - 1]) * M(m, r - 1, j - 1, x) + (_knot[j + m - 1] - x) * M(m, r - 1, j, x);
+        if (numerator == 0) return 0;
+        double denominator = _knot[j + m - 1] - _knot[j - r + m - 1];
+        return numerator / denominator;
     }
 }
