@@ -127,25 +127,25 @@ namespace WelsaDex
         public static Matrix Submatrix(Matrix x, int row, int column)
         {
             if (x.RowSize == 1 || x.ColumnSize == 1) throw new ArgumentException("row or column size is one.");
-            Matrix tmp = new Matrix(x.RowSize - 1, x.ColumnSize - 1);
-            int tmpIndex = 0;
+            Matrix result = new Matrix(x.RowSize - 1, x.ColumnSize - 1);
+            int resultRow = 0;
             for (int i = 0; i < x.RowSize; i++)
             {
                 if (i != row)
                 {
-                    int tmpIndex2 = 0;
+                    int resultColumn = 0;
                     for (int j = 0; j < x.ColumnSize; j++)
                     {
                         if (j != column)
                         {
-                            tmp[tmpIndex, tmpIndex2] = x[i, j];
-                            tmpIndex2++;
+                            result[resultRow, resultColumn] = x[i, j];
+                            resultColumn++;
                         }
                     }
-                    tmpIndex++;
+                    resultRow++;
                 }
             }
-            return tmp;
+            return result;
         }
 
         /// <summary>
@@ -173,11 +173,11 @@ namespace WelsaDex
         public static Matrix CofactorMatrix(Matrix x)
         {
             if (x.RowSize != x.ColumnSize) throw new SizeException();
-            Matrix tmp = new Matrix(x.ColumnSize, x.RowSize);
+            Matrix result = new Matrix(x.ColumnSize, x.RowSize);
             for (int i = 0; i < x.RowSize; i++)
                 for (int j = 0; j < x.ColumnSize; j++)
-                    tmp[j, i] = Cofactor(x, i, j);
-            return tmp;
+                    result[j, i] = Cofactor(x, i, j);
+            return result;
         }
 
         /// <summary>
@@ -190,25 +190,25 @@ namespace WelsaDex
         public static ComplexMatrix Submatrix(ComplexMatrix x, int row, int column)
         {
             if (x.RowSize == 1 || x.ColumnSize == 1) throw new ArgumentException("row or column size is one.");
-            ComplexMatrix tmp = new ComplexMatrix(x.RowSize - 1, x.ColumnSize - 1);
-            int tmpIndex = 0;
+            ComplexMatrix result = new ComplexMatrix(x.RowSize - 1, x.ColumnSize - 1);
+            int resultRow = 0;
             for (int i = 0; i < x.RowSize; i++)
             {
                 if (i != row)
                 {
-                    int tmpIndex2 = 0;
+                    int resultColumn = 0;
                     for (int j = 0; j < x.ColumnSize; j++)
                     {
                         if (j != column)
                         {
-                            tmp[tmpIndex, tmpIndex2] = x[i, j];
-                            tmpIndex2++;
+                            result[resultRow, resultColumn] = x[i, j];
+                            resultColumn++;
                         }
                     }
-                    tmpIndex++;
+                    resultRow++;
                 }
             }
-            return tmp;
+            return result;
         }
 
         /// <summary>
@@ -236,11 +236,11 @@ namespace WelsaDex
         public static ComplexMatrix CofactorMatrix(ComplexMatrix x)
         {
             if (x.RowSize != x.ColumnSize) throw new SizeException();
-            ComplexMatrix tmp = new ComplexMatrix(x.ColumnSize, x.RowSize);
+            ComplexMatrix result = new ComplexMatrix(x.ColumnSize, x.RowSize);
             for (int i = 0; i < x.RowSize; i++)
                 for (int j = 0; j < x.ColumnSize; j++)
-                    tmp[j, i] = Cofactor(x, i, j);
-            return tmp;
+                    result[j, i] = Cofactor(x, i, j);
+            return result;
         }
 
         /// <summary>
@@ -482,18 +482,18 @@ namespace WelsaDex
         public static Matrix Householder(int unitSize, ColumnVector x)
         {
             if (unitSize >= x.Dimension) throw new ArgumentException("unitSize is larger than x.Dimension.");
-            double tmp = 0;
+            double normSquared = 0;
             for (int i = unitSize; i < x.Dimension; i++)
-                tmp += Math.Pow(x[i], 2);
-            double tmp2 = Math.Sqrt(Math.Pow(x[unitSize], 2) * tmp);
-            if (tmp == 0.0) throw new NotLinearyIndependenceException();
+                normSquared += Math.Pow(x[i], 2);
+            double pivotTimesNorm = Math.Sqrt(Math.Pow(x[unitSize], 2) * normSquared);
+            if (normSquared == 0.0) throw new NotLinearyIndependenceException();
             Matrix u = new Matrix(x.Dimension, 1);
             Matrix ut = new Matrix(1, u.RowSize);
             for (int i = unitSize; i < x.Dimension; i++)
             {
                 if (i == unitSize)
                 {
-                    u[i, 0] = x[i] + Math.CopySign(Math.Sqrt(tmp), x[i]);
+                    u[i, 0] = x[i] + Math.CopySign(Math.Sqrt(normSquared), x[i]);
                     ut[0, i] = u[i, 0];
                 }
                 else
@@ -502,7 +502,7 @@ namespace WelsaDex
                     ut[0, i] = u[i, 0];
                 }
             }
-            return Matrix.UnitMatrix(x.Dimension) - (u * ut) / (tmp + tmp2);
+            return Matrix.UnitMatrix(x.Dimension) - (u * ut) / (normSquared + pivotTimesNorm);
         }
 
         /// <summary>
@@ -514,18 +514,18 @@ namespace WelsaDex
         public static ComplexMatrix Householder(int unitSize, ComplexColumnVector x)
         {
             if (unitSize >= x.Dimension) throw new ArgumentException("unitSize is larger than x.Dimension.");
-            double tmp = 0;
+            double normSquared = 0;
             for (int i = unitSize; i < x.Dimension; i++)
-                tmp += Math.Pow(Complex.Abs(x[i]), 2);
-            double tmp2 = Math.Sqrt(Math.Pow(Complex.Abs(x[unitSize]), 2) * tmp);
-            if (tmp == 0.0) throw new NotLinearyIndependenceException();
+                normSquared += Math.Pow(Complex.Abs(x[i]), 2);
+            double pivotTimesNorm = Math.Sqrt(Math.Pow(Complex.Abs(x[unitSize]), 2) * normSquared);
+            if (normSquared == 0.0) throw new NotLinearyIndependenceException();
             ComplexMatrix u = new ComplexMatrix(x.Dimension, 1);
             ComplexMatrix ut = new ComplexMatrix(1, u.RowSize);
             for (int i = unitSize; i < x.Dimension; i++)
             {
                 if (i == unitSize)
                 {
-                    u[i, 0] = x[i] + Complex.FromPolarCoordinates(Math.Sqrt(tmp), x[i].Phase);
+                    u[i, 0] = x[i] + Complex.FromPolarCoordinates(Math.Sqrt(normSquared), x[i].Phase);
                     ut[0, i] = new Complex(u[i, 0].Real, -1 * u[i, 0].Imaginary);
                 }
                 else
@@ -534,7 +534,7 @@ namespace WelsaDex
                     ut[0, i] = new Complex(u[i, 0].Real, -1 * u[i, 0].Imaginary);
                 }
             }
-            return (ComplexMatrix.UnitMatrix(x.Dimension) - (u * ut) / (tmp + tmp2));
+            return (ComplexMatrix.UnitMatrix(x.Dimension) - (u * ut) / (normSquared + pivotTimesNorm));
         }
         #endregion
 
@@ -871,14 +871,14 @@ namespace WelsaDex
             PowerMethodResult ret = new PowerMethodResult();
             ColumnVector x = new ColumnVector(a.RowSize);
             for (int j = 0; j < x.Dimension; j++) x[j] = 1.0;
-            double tmp, lambda = 0;
+            double previousLambda, lambda = 0;
             int m = 0;
             for (int j = 0; j < maxIteration; j++)
             {
-                tmp = lambda;
+                previousLambda = lambda;
                 ColumnVector y = (a * x).GetColumn(0);
                 lambda = y[m] / x[m];
-                if (Math.Abs((lambda - tmp) / tmp) < epsilon)
+                if (Math.Abs((lambda - previousLambda) / previousLambda) < epsilon)
                 {
                     ret.EigenVector = x;
                     ret.EigenValue = lambda;
@@ -906,14 +906,14 @@ namespace WelsaDex
             ComplexPowerMethodResult ret = new ComplexPowerMethodResult();
             ComplexColumnVector x = new ComplexColumnVector(a.RowSize);
             for (int j = 0; j < x.Dimension; j++) x[j] = 1.0;
-            Complex tmp, lambda = 0;
+            Complex previousLambda, lambda = 0;
             int m = 0;
             for (int j = 0; j < maxIteration; j++)
             {
-                tmp = lambda;
+                previousLambda = lambda;
                 ComplexColumnVector y = (a * x).GetColumn(0);
                 lambda = y[m] / x[m];
-                if (Complex.Abs((lambda - tmp) / tmp) < epsilon)
+                if (Complex.Abs((lambda - previousLambda) / previousLambda) < epsilon)
                 {
                     ret.EigenVector = x;
                     ret.EigenValue = lambda;
@@ -976,8 +976,8 @@ namespace WelsaDex
         {
             for (int j = 0; j < maxIteration; j++)
             {
-                var tmp = QRDecomposition(a, true);
-                a = tmp.R * tmp.Q;
+                var qr = QRDecomposition(a, true);
+                a = qr.R * qr.Q;
             }
             double[] ret = new double[a.RowSize];
             for (int j = 0; j < ret.Length; j++)
@@ -1001,8 +1001,8 @@ namespace WelsaDex
                 else
                     muI = a[a.RowSize - 1, a.ColumnSize - 1] * Matrix.UnitMatrix(a.RowSize);
                 a = a - muI;
-                var tmp = QRDecomposition(a, true);
-                a = tmp.R * tmp.Q + muI;
+                var qr = QRDecomposition(a, true);
+                a = qr.R * qr.Q + muI;
                 if (Math.Abs(a[a.RowSize - 1, a.ColumnSize - 2]) < delta) break;
             }
             return a[a.RowSize - 1, a.ColumnSize - 1];
@@ -1044,8 +1044,8 @@ namespace WelsaDex
                 else
                     muI = a[a.RowSize - 1, a.ColumnSize - 1] * Matrix.UnitMatrix(a.RowSize);
                 a = a - muI;
-                var tmp = QRDecomposition(a, true);
-                a = tmp.R * tmp.Q + muI;
+                var qr = QRDecomposition(a, true);
+                a = qr.R * qr.Q + muI;
                 if (Math.Abs(a[a.RowSize - 1, a.ColumnSize - 2]) < delta) break;
             }
             return a[a.RowSize - 1, a.ColumnSize - 1];
@@ -1081,8 +1081,8 @@ namespace WelsaDex
         {
             for (int j = 0; j < maxIteration; j++)
             {
-                var tmp = GramSchmidt((ComplexColumnVector[])a);
-                a = tmp.R * tmp.Q;
+                var qr = GramSchmidt((ComplexColumnVector[])a);
+                a = qr.R * qr.Q;
             }
             Complex[] ret = new Complex[a.RowSize];
             for (int j = 0; j < ret.Length; j++)
@@ -1106,8 +1106,8 @@ namespace WelsaDex
                 else
                     muI = a[a.RowSize - 1, a.ColumnSize - 1] * ComplexMatrix.UnitMatrix(a.RowSize);
                 a = a - muI;
-                var tmp = QRDecomposition(a, true);
-                a = tmp.R * tmp.Q + muI;
+                var qr = QRDecomposition(a, true);
+                a = qr.R * qr.Q + muI;
                 if (Complex.Abs(a[a.RowSize - 1, a.ColumnSize - 2]) < delta) break;
             }
             return a[a.RowSize - 1, a.ColumnSize - 1];
