@@ -42,10 +42,10 @@ public class Status
     /// </summary>
     private void HandleLowerPoint(SegmentPoint segmentPoint)
     {
-        int IndexOf = eventStatus.IndexOf(segmentPoint.Segment);
+        int index = eventStatus.IndexOf(segmentPoint.Segment);
         eventStatus.Remove(segmentPoint.Segment);
-        if (IndexOf == 0 || IndexOf == eventStatus.Count) return;
-        var crossPoint = Segment.Cross(CrossPoints, eventStatus[IndexOf - 1], eventStatus[IndexOf]);
+        if (index == 0 || index == eventStatus.Count) return;
+        var crossPoint = Segment.Cross(CrossPoints, eventStatus[index - 1], eventStatus[index]);
         if (crossPoint is not null)
         {
             AddEventPoint(crossPoint);
