@@ -73,11 +73,11 @@ namespace WelsaDex.NonlinearEqu
 				roop++;
 
 				//確認
-				var TEMP_A = new Complex[A.Length];
-				for (var i = 0; i < TEMP_A.Length; i++) {
-					TEMP_A [i] = new Complex (A [i], 0);
+				var complexA = new Complex[A.Length];
+				for (var i = 0; i < complexA.Length; i++) {
+					complexA [i] = new Complex (A [i], 0);
 				}
-				if (exitCondition (TEMP_A, n, p, q, deltaP, deltaQ, roop)) {
+				if (exitCondition (complexA, n, p, q, deltaP, deltaQ, roop)) {
 					roop = 0;
 
 					var res = QuadraticFormula(1, p, q);
