@@ -7,8 +7,7 @@ public class ConvexHull
     public Data2D this[int index] => vertices[index];
     public ConvexHull(Data2D[] data2Ds)
     {
-        var l = new List<Data2D>(); l.AddRange(data2Ds);
-        vertices = Algorithm(l.ToArray());
+        vertices = Algorithm(data2Ds);
     }
     public bool IsHit(Data2D target)
     {

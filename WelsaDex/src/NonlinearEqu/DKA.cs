@@ -41,9 +41,8 @@ namespace WelsaDex.NonlinearEqu
 			return solutions;
 		}
 
-		private  static Complex Prod(Complex[] coef, int widthout_number)
+		private  static Complex Prod(Complex[] coef, int number)
 		{
-			var number = widthout_number;
 			var Result = new Complex(1, 0);
 			for (var i = 0; i < coef.Length; i++) {
 				if (number != i) {
@@ -97,7 +96,7 @@ namespace WelsaDex.NonlinearEqu
 		{
 			var re = 1.0;
 			while (m >= 1) {
-				re *= (double) n / (double) m;
+				re *= (double) n / m;
 				n--;
 				m--;
 			}

@@ -108,8 +108,7 @@ namespace WelsaDex.Optimization
 		private static int[] NBaseTrans(int n, int trg, int out_digit) {
 			var ret = new int[out_digit];
 			for (var i = 0; i < out_digit; i++) {
-				var wk = trg % n;
-				ret[i] = wk;
+				ret[i] = trg % n;
 				trg /= n;
 			}
 			return ret;
