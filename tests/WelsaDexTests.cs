@@ -89,7 +89,7 @@ public class WelsaDexTests
     [Fact]
     public void CroutGramSchmidtHouseholderAndQR()
     {
-        var lu = MatLib.Clout(new Matrix(new double[,] { { 2, 4, 2 }, { 1, 5, 3 }, { 4, 2, 1 } }));
+        var lu = MatLib.Crout(new Matrix(new double[,] { { 2, 4, 2 }, { 1, 5, 3 }, { 4, 2, 1 } }));
         Near(new double[,] { { 2, 0, 0 }, { 1, 3, 0 }, { 4, -6, 1 } }, lu.L);
         Near(new double[,] { { 1, 2, 1 }, { 0, 1, 2.0 / 3 }, { 0, 0, 1 } }, lu.U);
 
@@ -141,8 +141,8 @@ public class WelsaDexTests
         Assert.Throws<SizeException>(() => a.Determinant());
         Assert.Throws<DimensionException>(() => ColumnVector.Inner(new ColumnVector(2), new ColumnVector(3)));
         Assert.Throws<NotRegularException>(() => new Matrix(new double[,] { { 1, 2 }, { 2, 4 } }).Inverse());
-        Assert.Throws<PrincipalMinorIsZeroException>(() => MatLib.Clout(new Matrix(new double[,] { { 0, 1 }, { 1, 0 } })));
-        Assert.Throws<PrincipalMinorIsZeroException>(() => MatLib.Clout(new Matrix(new double[,] { { 1, 2 }, { 2, 4 } })));
+        Assert.Throws<PrincipalMinorIsZeroException>(() => MatLib.Crout(new Matrix(new double[,] { { 0, 1 }, { 1, 0 } })));
+        Assert.Throws<PrincipalMinorIsZeroException>(() => MatLib.Crout(new Matrix(new double[,] { { 1, 2 }, { 2, 4 } })));
         Assert.Throws<NotLinearyIndependenceException>(() => MatLib.GramSchmidt(new[] { new ColumnVector(new double[] { 1, 0 }), new ColumnVector(new double[] { 3, 0 }) }));
     }
 

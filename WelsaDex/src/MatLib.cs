@@ -696,7 +696,7 @@ namespace WelsaDex
         /// </summary>
         /// <param name="x">Matrix.</param>
         /// <returns>LU.</returns>
-        public static LU Clout(Matrix x)
+        public static LU Crout(Matrix x)
         {
             if (x.RowSize != x.ColumnSize) throw new SizeException();
             LU y = new LU();
@@ -739,7 +739,7 @@ namespace WelsaDex
         /// </summary>
         /// <param name="x">Matrix.</param>
         /// <returns>LU.</returns>
-        public static ComplexLU Clout(ComplexMatrix x)
+        public static ComplexLU Crout(ComplexMatrix x)
         {
             if (x.RowSize != x.ColumnSize) throw new SizeException();
             ComplexLU y = new ComplexLU();
