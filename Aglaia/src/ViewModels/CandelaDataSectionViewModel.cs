@@ -31,8 +31,6 @@ public class CandelaDataSectionViewModel : BindableBase
         ColumnAddCommand = new DelegateCommand(ColumnAddCommandExecute);
         RemoveCommand = new DelegateCommand(RemoveCommandExecute);
 
-        RemoveCommand = new DelegateCommand(RemoveCommandExecute);
-
         LM63 = lm63;
         LM63.CandelaData.OpenedCandelaData += OpenedCandelaData;
         DataView = LM63.CandelaData.Candela;
