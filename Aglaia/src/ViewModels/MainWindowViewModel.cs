@@ -99,8 +99,8 @@ namespace Aglaia.ViewModels
             // is passed to Save. Every other status passes null.
             if (_lm63.Tilt.SelectedTiltStatus == TiltStatus.FILE)
             {
-                Uri u1 = new(new Uri(System.IO.Path.GetDirectoryName(_saveDialog.FileName) + System.IO.Path.DirectorySeparatorChar), _lm63.Tilt.FilePath);
-                _lm63.Save(_saveDialog.FileName, u1.LocalPath);
+                Uri tiltFileUri = new(new Uri(System.IO.Path.GetDirectoryName(_saveDialog.FileName) + System.IO.Path.DirectorySeparatorChar), _lm63.Tilt.FilePath);
+                _lm63.Save(_saveDialog.FileName, tiltFileUri.LocalPath);
                 return;
             }
             _lm63.Save(_saveDialog.FileName, null);
