@@ -15,16 +15,16 @@ using Prism.Mvvm;
 
 namespace Aglaia.ViewModels
 {
-    public class RemoveKeywordCommanddMessage : EventAggregator
+    public class RemoveKeywordCommandMessage : EventAggregator
     {
-        public RemoveKeywordCommanddMessage() { }
+        public RemoveKeywordCommandMessage() { }
 
         /// <summary>
         /// A single static instance shared by every publisher and subscriber, separate from the
         /// application's injected aggregator.
         /// </summary>
-        private static RemoveKeywordCommanddMessage _instance = new RemoveKeywordCommanddMessage();
-        public static RemoveKeywordCommanddMessage Instance
+        private static RemoveKeywordCommandMessage _instance = new RemoveKeywordCommandMessage();
+        public static RemoveKeywordCommandMessage Instance
         {
             get { return _instance; }
         }
@@ -49,7 +49,7 @@ namespace Aglaia.ViewModels
 
         private void RemoveCommandExecute()
         {
-            RemoveKeywordCommanddMessage.Instance.GetEvent<PubSubEvent>().Publish();
+            RemoveKeywordCommandMessage.Instance.GetEvent<PubSubEvent>().Publish();
         }
         public void RemoveDataTableRow(int index)
         {

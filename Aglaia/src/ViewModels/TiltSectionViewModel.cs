@@ -19,15 +19,15 @@ using Aglaia.Interfaces;
 
 namespace Aglaia.ViewModels
 {
-    public class RemoveTiltCommanddMessage : EventAggregator
+    public class RemoveTiltCommandMessage : EventAggregator
     {
-        public RemoveTiltCommanddMessage() { }
+        public RemoveTiltCommandMessage() { }
 
         /// <summary>
         /// One static instance shared by every publisher and subscriber of the remove request.
         /// </summary>
-        private static RemoveTiltCommanddMessage _instance = new();
-        public static RemoveTiltCommanddMessage Instance
+        private static RemoveTiltCommandMessage _instance = new();
+        public static RemoveTiltCommandMessage Instance
         {
             get { return _instance; }
         }
@@ -143,7 +143,7 @@ namespace Aglaia.ViewModels
         private void RemoveCommandExecute()
         {
             // Publishes without a row index; the row to remove is not chosen here.
-            RemoveTiltCommanddMessage.Instance.GetEvent<PubSubEvent>().Publish();
+            RemoveTiltCommandMessage.Instance.GetEvent<PubSubEvent>().Publish();
         }
         private void SelectedTiltStatusChanged(TiltStatus newTiltStatus)
         {

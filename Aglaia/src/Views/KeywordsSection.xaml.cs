@@ -11,7 +11,7 @@ public partial class KeywordsSection : UserControl
         InitializeComponent();
 
         vm = (KeywordsSectionViewModel)DataContext;
-        RemoveKeywordCommanddMessage.Instance
+        RemoveKeywordCommandMessage.Instance
             .GetEvent<Prism.Events.PubSubEvent>()
             .Subscribe(RemoveCommandEvent);
     }

@@ -13,7 +13,7 @@ public partial class TiltSection : UserControl
         InitializeComponent();
 
         vm = (TiltSectionViewModel)DataContext;
-        RemoveTiltCommanddMessage.Instance
+        RemoveTiltCommandMessage.Instance
             .GetEvent<Prism.Events.PubSubEvent>()
             .Subscribe(RemoveCommandEvent);
     }
