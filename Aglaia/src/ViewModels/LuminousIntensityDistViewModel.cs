@@ -176,7 +176,7 @@ namespace Aglaia.ViewModels
         private void LuminousDraw(double aAPlane, double bBPlane, double cCPlane)
         {
             _graphPlot.Clear();
-            CirculePlot();
+            CirclePlot();
             if (AAPlaneIsChecked)
             {
                 Luminous(aAPlane, Color.Red);
@@ -287,7 +287,7 @@ namespace Aglaia.ViewModels
                     break;
             }
         }
-        private void CirculePlot()
+        private void CirclePlot()
         {
             //map size
             double maxCandela = double.MinValue;
