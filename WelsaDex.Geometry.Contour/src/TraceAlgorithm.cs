@@ -195,8 +195,8 @@ namespace WelsaDex.Geometry.Contour
                 {
                     if (grid.Sides[i].CrossPoint != null)
                     {
-                        var sides = (SideNames) Enum.ToObject(typeof(SideNames), i);
-                        if (prev.SideName != sides)
+                        var sideName = (SideNames) i;
+                        if (prev.SideName != sideName)
                         {
                             var crossPoint = grid.Sides[i].CrossPoint;
 
@@ -210,7 +210,7 @@ namespace WelsaDex.Geometry.Contour
                                                Pointer = new Pointer(
                                                                      prev.RowIndex,
                                                                      prev.ColumnIndex,
-                                                                     sides)
+                                                                     sideName)
                                            };
                                 }
 
