@@ -160,8 +160,7 @@ namespace WelsaDex.Geometry.Contour
             if (findPairPointerInGridResult.ChosenStatus == ChosenStatus.Chosen)
                 return prev;
 
-            var pointer = findPairPointerInGridResult.Pointer;
-            return MoveAdjacentGrid(pointer);
+            return MoveAdjacentGrid(findPairPointerInGridResult.Pointer);
         }
 
         private enum ChosenStatus

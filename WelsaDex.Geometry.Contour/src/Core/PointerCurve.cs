@@ -51,8 +51,7 @@ public class PointerCurve
             if (!nullablePoint.HasValue)
                 throw new TheoreticalException();
 
-            SKPoint point = nullablePoint.Value;
-            curve.Add(point);
+            curve.Add(nullablePoint.Value);
         }
 
         // Any other Kind value leaves the curve's PathStatus unset.
