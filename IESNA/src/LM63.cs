@@ -309,8 +309,8 @@ namespace IESNA
 
         public void Open(string infile)
         {
-            var htm = System.IO.File.ReadAllText(infile, Encoding.GetEncoding("UTF-8"));
-            var text = Preprocess(htm);
+            var fileText = System.IO.File.ReadAllText(infile, Encoding.GetEncoding("UTF-8"));
+            var text = Preprocess(fileText);
 
             //Test Report Information
             EditionSection.OpenEdition(text);
@@ -363,15 +363,15 @@ namespace IESNA
             }
             return result;
         }
-        public static void AppendText(int lineLength, List<string> listString, string delimiter, string value2)
+        public static void AppendText(int lineLength, List<string> listString, string delimiter, string value)
         {
-            if (lineLength - (delimiter.Length + listString[^1].Length) > value2.Length)
+            if (lineLength - (delimiter.Length + listString[^1].Length) > value.Length)
             {
-                listString[^1] += delimiter + value2;
+                listString[^1] += delimiter + value;
             }
             else
             {
-                listString.Add(CutString(lineLength, value2));
+                listString.Add(CutString(lineLength, value));
             }
         }
         #endregion
