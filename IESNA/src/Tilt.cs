@@ -219,7 +219,7 @@ namespace IESNA
             lines.RemoveAt(0);
 
             _angles.Rows.Clear();
-            var a0s = new List<double>();
+            var tiltAngles = new List<double>();
             int index = 0;
             while (index < count)
             {
@@ -227,28 +227,28 @@ namespace IESNA
                 index += angles.Length;
                 for (int i = 0; i < angles.Length; i++)
                 {
-                    a0s.Add(double.Parse(angles[i], CultureInfo.InvariantCulture));
+                    tiltAngles.Add(double.Parse(angles[i], CultureInfo.InvariantCulture));
                 }
                 lines.RemoveAt(0);
             }
 
-            var a1s = new List<double>();
+            var tiltFactors = new List<double>();
             index = 0;
             while (index < count)
             {
-                var angles = lines[0].Split(delimiter, StringSplitOptions.RemoveEmptyEntries);
-                index += angles.Length;
-                for (int i = 0; i < angles.Length; i++)
+                var factors = lines[0].Split(delimiter, StringSplitOptions.RemoveEmptyEntries);
+                index += factors.Length;
+                for (int i = 0; i < factors.Length; i++)
                 {
-                    a1s.Add(double.Parse(angles[i], CultureInfo.InvariantCulture));
+                    tiltFactors.Add(double.Parse(factors[i], CultureInfo.InvariantCulture));
                 }
                 lines.RemoveAt(0);
             }
 
-            for (int i = 0; i < a0s.Count; i++)
+            for (int i = 0; i < tiltAngles.Count; i++)
             {
                 DataRow newRow = _angles.NewRow();
-                newRow["angle"] = a0s[i]; newRow["factor"] = a1s[i];
+                newRow["angle"] = tiltAngles[i]; newRow["factor"] = tiltFactors[i];
                 _angles.Rows.Add(newRow);
             }
         }
