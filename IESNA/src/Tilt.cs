@@ -175,15 +175,15 @@ namespace IESNA
                 if (!File.Exists(filename)) throw new Exception();
                 var text = File.ReadAllText(filename);
                 string[] delimiterStrings = { " ", "\r\n", "\n" };
-                List<string> lines2 = new List<string>(text.Split(delimiterStrings, StringSplitOptions.RemoveEmptyEntries));
+                List<string> tiltFileLines = new List<string>(text.Split(delimiterStrings, StringSplitOptions.RemoveEmptyEntries));
 
-                OpenInclude(lines2);
+                OpenInclude(tiltFileLines);
             }
         }
 
         public string SaveTilt(Edition edition, string tiltPath)
         {
-            string r = $"TILT=";
+            string r = "TILT=";
             switch (SelectedTiltStatus)
             {
                 case TiltStatus.NONE:
@@ -196,8 +196,7 @@ namespace IESNA
                 case TiltStatus.FILE:
                     if (string.IsNullOrEmpty(FilePath)) throw new Exception("TILT FilePath is Null or Empty.");
                     r += FilePath + Environment.NewLine;
-                    string obj = SaveInclude(edition);
-                    SaveFile(tiltPath, obj);
+                    SaveFile(tiltPath, SaveInclude(edition));
                     break;
                 default:
                     break;
@@ -272,11 +271,11 @@ namespace IESNA
 
 
         #region Save
-        private static void SaveFile(string filename, string obj)
+        private static void SaveFile(string filename, string text)
         {
             using (StreamWriter sw = new(filename))
             {
-                sw.Write(obj);
+                sw.Write(text);
                 sw.Close();
             }
         }
