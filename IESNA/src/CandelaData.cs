@@ -32,24 +32,24 @@ namespace IESNA
         {
             _verticalAngles.Columns.Add("vertical", typeof(double));
 
-            var row1 = _verticalAngles.NewRow();
-            row1["vertical"] = 0.0D;
+            var verticalRow = _verticalAngles.NewRow();
+            verticalRow["vertical"] = 0.0D;
 
-            _verticalAngles.Rows.Add(row1);
+            _verticalAngles.Rows.Add(verticalRow);
 
             _horizontalAngles.Columns.Add("horizontal", typeof(double));
 
-            var row2 = _horizontalAngles.NewRow();
-            row2["horizontal"] = 0.0D;
+            var horizontalRow = _horizontalAngles.NewRow();
+            horizontalRow["horizontal"] = 0.0D;
 
-            _horizontalAngles.Rows.Add(row2);
+            _horizontalAngles.Rows.Add(horizontalRow);
 
             _candela.Columns.Add(new DataColumn(0.ToString(), typeof(double)));
 
-            var row3 = _candela.NewRow();
-            row3[0.ToString()] = 0.0D;
+            var candelaRow = _candela.NewRow();
+            candelaRow[0.ToString()] = 0.0D;
 
-            _candela.Rows.Add(row3);
+            _candela.Rows.Add(candelaRow);
         }
 
         public double GetVerticalAngle(int index)
