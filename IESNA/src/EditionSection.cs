@@ -32,7 +32,7 @@ namespace IESNA
 
         public void OpenEdition(List<string> lines)
         {
-            for (var i = 0; i < lines.Count; i++, i--)
+            while (lines.Count > 0)
             {
                 if (lines[0].Equals("IES", StringComparison.CurrentCultureIgnoreCase))
                 {
