@@ -58,22 +58,22 @@ public static class LM632002
         switch (dataHeader.PhotometricType)
         {
             case PhotometricType.C:
-                LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", 1.ToString());
+                LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", "1");
                 break;
             case PhotometricType.B:
-                LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", 2.ToString());
+                LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", "2");
                 break;
             case PhotometricType.A:
-                LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", 3.ToString());
+                LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", "3");
                 break;
         }
         switch (dataHeader.UnitType)
         {
             case UnitType.FEET:
-                LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", 1.ToString());
+                LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", "1");
                 break;
             case UnitType.METER:
-                LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", 2.ToString());
+                LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", "2");
                 break;
         }
         LM63.AppendText(LineLength - Environment.NewLine.Length, result, " ", dataHeader.Width.ToString(CultureInfo.InvariantCulture));

@@ -48,22 +48,22 @@ public static class LM632019
         switch (dataHeader.PhotometricType)
         {
             case PhotometricType.C:
-                buff += 1.ToString() + " ";
+                buff += "1 ";
                 break;
             case PhotometricType.B:
-                buff += 2.ToString() + " ";
+                buff += "2 ";
                 break;
             case PhotometricType.A:
-                buff += 3.ToString() + " ";
+                buff += "3 ";
                 break;
         }
         switch (dataHeader.UnitType)
         {
             case UnitType.FEET:
-                buff += 1.ToString() + " ";
+                buff += "1 ";
                 break;
             case UnitType.METER:
-                buff += 2.ToString() + " ";
+                buff += "2 ";
                 break;
         }
         buff += dataHeader.Width.ToString(CultureInfo.InvariantCulture) + " ";
