@@ -29,7 +29,7 @@ namespace IESNA
 
             set => SetProperty(ref _isLengthRule, value);
         }
-        public bool _isLengthRule = true;
+        private bool _isLengthRule = true;
 
         public bool IsUpperRule
         {
