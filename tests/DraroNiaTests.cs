@@ -94,7 +94,7 @@ public class DraroNiaTests
         seq.FileLoad(DataPath("biconvex.csv"));
 
         var skew = new Skew(V(-10, 5, 0), V(1, 0, 0), seq);
-        var rows = skew.Result.DefalutView;
+        var rows = skew.Result.DefaultView;
 
         // Hand calculation in surface 1's frame (vertex at the origin, centre at x = 20):
         // the ray y = 5 meets it at x = 20 - sqrt(375), where the normal towards the centre is at
@@ -123,7 +123,7 @@ public class DraroNiaTests
 
         // A ray above the first surface's radius misses it: one Failure row, no position or
         // direction, and the trace stops there.
-        var missed = new Skew(V(-10, 25, 0), V(1, 0, 0), seq).Result.DefalutView;
+        var missed = new Skew(V(-10, 25, 0), V(1, 0, 0), seq).Result.DefaultView;
         Assert.Single(missed);
         Assert.Equal(Skew.Cause.Failure, (Skew.Cause)missed[0]["Cause"]);
         Assert.Equal(DBNull.Value, missed[0]["Tx"]);

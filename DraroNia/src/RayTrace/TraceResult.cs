@@ -18,7 +18,7 @@ public class TraceResult
         this.dt.Columns.Add("Qy", typeof(double));
     }
 
-    public DataView DefalutView { get { return dt.DefaultView; } }
+    public DataView DefaultView { get { return dt.DefaultView; } }
 
     public void Add(SkewReturn sr)
     {
