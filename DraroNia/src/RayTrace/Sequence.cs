@@ -25,10 +25,10 @@ public class Sequence
     public DataView DefaultView { get { return dt.DefaultView; } }
     public SequenceElement[] GetSequence()
     {
-        List<SequenceElement> buf = new();
+        List<SequenceElement> elements = new();
         for (int i = 0; i < dt.Rows.Count; i++)
         {
-            SequenceElement sum = new()
+            SequenceElement element = new()
             {
                 No = (int)dt.Rows[i]["No"],
                 Radius = (double)dt.Rows[i]["Radius"],
@@ -40,9 +40,9 @@ public class Sequence
                 Asp8 = (double)dt.Rows[i]["Asp8"],
                 Asp10 = (double)dt.Rows[i]["Asp10"],
             };
-            buf.Add(sum);
+            elements.Add(element);
         }
-        return buf.ToArray();
+        return elements.ToArray();
     }
     static readonly string[] separator = new string[] { "," };
 

@@ -24,7 +24,7 @@ public class Skew
     };
     static public Lens[] LensLoad(string infile)
     {
-        List<Lens> buf = new();
+        List<Lens> lenses = new();
         using StreamReader sr = new(infile);
         while (!sr.EndOfStream)
         {
@@ -44,12 +44,12 @@ public class Skew
                         D = double.Parse(table[6], CultureInfo.InvariantCulture),
                         E = double.Parse(table[7], CultureInfo.InvariantCulture)
                     };
-                    buf.Add(lens);
+                    lenses.Add(lens);
                 }
             }
         }
         sr.Close();
-        return buf.ToArray();
+        return lenses.ToArray();
     }
 
     public TraceResult Result = new();
@@ -74,11 +74,11 @@ public class Skew
                 n_m = seq[i - 1].Lens.n;
                 d = seq[i - 1].Distance;
             }
-            SkewReturn buf = Trace(t, q, d, n_m, seq[i].Lens);
-            Result.Add(buf);
-            if (buf.cause != Cause.Collision) break;
-            t = buf.T!;
-            q = buf.Q!;
+            SkewReturn step = Trace(t, q, d, n_m, seq[i].Lens);
+            Result.Add(step);
+            if (step.cause != Cause.Collision) break;
+            t = step.T!;
+            q = step.Q!;
         }
     }
     public static SkewReturn Trace(
