@@ -36,7 +36,7 @@ static public class Lib
         ez[2] = 1;
 
         //それぞれの四角形を作る
-        Grid[] itns = new Grid[divWidth * divLength];
+        Grid[] grids = new Grid[divWidth * divLength];
         for (int k = 0; k < divLength; k++)
         {
             for (int l = 0; l < divWidth; l++)
@@ -61,7 +61,7 @@ static public class Lib
                     rt[0] = rb[0];
                     rt[1] = lt[1];
                     rt[2] = 0;
-                    itns[num] = new(lt, lb, rt, rb);
+                    grids[num] = new(lt, lb, rt, rb);
                 }
                 else
                 {
@@ -74,19 +74,19 @@ static public class Lib
         meas_normal[1] = 0;
         meas_normal[2] = 1;
 
-        for (int m = 0; m < itns.Length; m++)
+        for (int m = 0; m < grids.Length; m++)
         {
             if (!cancellationToken.IsCancellationRequested)
             {
-                itns[m].Phi = PointByPoint(ies, ies_pos, i_dir, t_dir, meas_normal, itns[m].Position,
-                    0) * itns[m].Square;
+                grids[m].Phi = PointByPoint(ies, ies_pos, i_dir, t_dir, meas_normal, grids[m].Position,
+                    0) * grids[m].Square;
             }
             else
             {
                 return null;
             }
         }
-        return itns;
+        return grids;
     }
     /// <summary>
     /// 照度をコサイン測光で近似するのではなく、それぞれの測定点を見ている角度として
@@ -178,7 +178,7 @@ static public class Lib
     double rho_frontwall,
     double rho_ceiling)
     {
-        InterreflectionReturn buf = new();
+        InterreflectionReturn result = new();
         ColumnVector ex = new(3), ey = new(3), ez = new(3), origin = new(3);
         ex[0] = 1;
         ex[1] = 0;
@@ -213,31 +213,31 @@ static public class Lib
         wallVertex[1] = Length;
         wallVertex[2] = Height;
 
-        buf.floor = MakeGrids(Width, Length, DivWidthFloor, DivLengthFloor, rho_floor, ex, ey, ez, origin);
-        buf.leftwall = MakeGrids(Length, Height, DivWidthLeftWall, DivLengthLeftWall, rho_leftwall, ey, ez, ex, origin);
-        buf.rightwall = MakeGrids(Length, Height, DivWidthRightWall, DivLengthRightWall, rho_rightwall, -ey, ez, ex, upVertex);
-        buf.frontwall = MakeGrids(Width, Height, DivWidthFrontWall, DivLengthFrontWall, rho_frontwall, ex, ez, ey, fVertex);
-        buf.backwall = MakeGrids(Width, Height, DivWidthBackWall, DivLengthBackWall, rho_backwall, -ex, ez, ey, zVertex);
-        buf.ceiling = MakeGrids(Width, Length, DivWidthCeiling, DivLengthCeiling, rho_ceiling, ex, -ey, ez, wallVertex);
+        result.floor = MakeGrids(Width, Length, DivWidthFloor, DivLengthFloor, rho_floor, ex, ey, ez, origin);
+        result.leftwall = MakeGrids(Length, Height, DivWidthLeftWall, DivLengthLeftWall, rho_leftwall, ey, ez, ex, origin);
+        result.rightwall = MakeGrids(Length, Height, DivWidthRightWall, DivLengthRightWall, rho_rightwall, -ey, ez, ex, upVertex);
+        result.frontwall = MakeGrids(Width, Height, DivWidthFrontWall, DivLengthFrontWall, rho_frontwall, ex, ez, ey, fVertex);
+        result.backwall = MakeGrids(Width, Height, DivWidthBackWall, DivLengthBackWall, rho_backwall, -ex, ez, ey, zVertex);
+        result.ceiling = MakeGrids(Width, Length, DivWidthCeiling, DivLengthCeiling, rho_ceiling, ex, -ey, ez, wallVertex);
 
         ColumnVector pos = new(3);
         pos[0] = Width / 2;
         pos[1] = Length / 2;
         pos[2] = Height - 0.1;
-        buf.floor = DirectionFlux(ies, buf.floor, pos);
-        buf.leftwall = DirectionFlux(ies, buf.leftwall, pos);
-        buf.rightwall = DirectionFlux(ies, buf.rightwall, pos);
-        buf.backwall = DirectionFlux(ies, buf.backwall, pos);
-        buf.frontwall = DirectionFlux(ies, buf.frontwall, pos);
-        buf.ceiling = DirectionFlux(ies, buf.ceiling, pos);
+        result.floor = DirectionFlux(ies, result.floor, pos);
+        result.leftwall = DirectionFlux(ies, result.leftwall, pos);
+        result.rightwall = DirectionFlux(ies, result.rightwall, pos);
+        result.backwall = DirectionFlux(ies, result.backwall, pos);
+        result.frontwall = DirectionFlux(ies, result.frontwall, pos);
+        result.ceiling = DirectionFlux(ies, result.ceiling, pos);
 
         List<Grid> concatedGrids = new();
-        concatedGrids.AddRange(buf.floor);
-        concatedGrids.AddRange(buf.leftwall);
-        concatedGrids.AddRange(buf.rightwall);
-        concatedGrids.AddRange(buf.backwall);
-        concatedGrids.AddRange(buf.frontwall);
-        concatedGrids.AddRange(buf.ceiling);
+        concatedGrids.AddRange(result.floor);
+        concatedGrids.AddRange(result.leftwall);
+        concatedGrids.AddRange(result.rightwall);
+        concatedGrids.AddRange(result.backwall);
+        concatedGrids.AddRange(result.frontwall);
+        concatedGrids.AddRange(result.ceiling);
         int RGSize = concatedGrids.Count;
 
         Matrix Multi = new(RGSize, RGSize);
@@ -262,15 +262,15 @@ static public class Lib
         }
         for (int i = 0; i < Multi.RowSize; i++)
         {
-            double Sumaray = 0;
+            double columnSum = 0;
             for (int j = 0; j < Multi.ColumnSize; j++)
             {
                 if (i != j)
                 {
-                    Sumaray += Multi[j, i];
+                    columnSum += Multi[j, i];
                 }
             }
-            Multi[i, i] = 1 - Sumaray;
+            Multi[i, i] = 1 - columnSum;
         }
         for (int k = 0; k < Multi.RowSize; k++)
         {
@@ -287,18 +287,18 @@ static public class Lib
             }
         }
         //光の流束を求める
-        Matrix hikari1 = new Matrix(RGSize, 1);
+        Matrix directFlux = new Matrix(RGSize, 1);
         for (int k = 0; k < concatedGrids.Count; k++)
         {
-            hikari1[k, 0] = concatedGrids[k].Phi;
+            directFlux[k, 0] = concatedGrids[k].Phi;
         }
-        Matrix abc = Multi.Inverse() * hikari1;
+        Matrix flux = Multi.Inverse() * directFlux;
         for (int k = 0; k < concatedGrids.Count; k++)
         {
-            concatedGrids[k].Phi = abc[k, 0];
+            concatedGrids[k].Phi = flux[k, 0];
         }
 
-        return buf;
+        return result;
     }
 
     /// <summary>
