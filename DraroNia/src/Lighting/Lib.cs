@@ -253,8 +253,7 @@ static public class Lib
                 {
                     ColumnVector distance = concatedGrids[i].Position - concatedGrids[j].Position;
                     distance = distance / ColumnVector.Norm(distance);
-                    double CosIn = 0;
-                    CosIn = ColumnVector.Inner(concatedGrids[j].W, distance);
+                    double CosIn = ColumnVector.Inner(concatedGrids[j].W, distance);
                     double r = 1 / Math.PI;
                     Multi[i, j] = r * SolidAngle(concatedGrids[j].Position, concatedGrids[i]) * CosIn;
                 }
