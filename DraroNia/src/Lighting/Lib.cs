@@ -32,7 +32,7 @@ static public class Lib
         ey[2] = 0;
 
         ez[0] = 0;
-        ey[2] = 0;
+        ez[1] = 0;
         ez[2] = 1;
 
         //それぞれの四角形を作る
