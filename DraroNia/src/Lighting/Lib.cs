@@ -99,7 +99,7 @@ static public class Lib
         ColumnVector t_dir,//y^
         ColumnVector measure_normal,
         ColumnVector measure_pos,//計測点座標(xi,yi,zi)
-        double luminarie_tilt_angle)//孤度法
+        double luminaire_tilt_angle)//孤度法
     {
         ColumnVector islide_dir = -ColumnVector.Outer(i_dir, t_dir);//x^×y^;
         ColumnVector intvec = measure_pos - ies_pos;//光源位置から見た計測点座標(xi-x,yi-y,zi-z)
@@ -129,7 +129,7 @@ static public class Lib
                     * 180 / Math.PI;
                 break;
         }
-        double candela = ies.Candela(degh, degv, luminarie_tilt_angle);
+        double candela = ies.Candela(degh, degv, luminaire_tilt_angle);
         ColumnVector normu = measure_normal / ColumnVector.Norm(measure_normal);
         //Z<d　
         //U_x(X_i-x)+U_y(Y_i-y)+U_z(Z_i-z)<dの座標をD_2(x',y',z')
